@@ -1,0 +1,21 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class AndroidNGUIStretch : MonoBehaviour
+{
+	private Transform trans;
+
+	public float relativeSize = 1f;
+
+	private void Start()
+	{
+		// The scale is relativeSize squared times screen height. For example, 0.5 at 800 gives
+		// 200. Z keeps its scale.
+		float num = (float)Screen.height;
+		float num2 = this.relativeSize * num;
+		Vector3 localScale = base.transform.localScale;
+		localScale.x = this.relativeSize * num2;
+		localScale.y = this.relativeSize * num2;
+		base.transform.localScale = localScale;
+	}
+}
