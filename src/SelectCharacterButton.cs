@@ -14,6 +14,7 @@ public class SelectCharacterButton : MonoBehaviour {
 		
 		TouchController touch = GameObject.Find("TouchController").GetComponent<TouchController>();
 		touch.SelectCharacter(targetCharacter, true);
+		panel.showButton.menu.DidSelectCharacter();
 	}
 
 	/// <summary>

@@ -44,7 +44,7 @@ public class TouchController : MonoBehaviour
 			foreach (GameObject gameObject2 in this.characters)
 			{
 				Character item = gameObject2.GetComponent<Character>();
-				component.allCharacters.Add(item);
+				if (!Character.allCharacters.Contains(item)) Character.allCharacters.Add(item);
 			}
 		}
 	}

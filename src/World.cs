@@ -164,6 +164,10 @@ public class World : MonoBehaviour {
         return chunks.hasBlockAtPosition(position, height);
     }
 
+    public bool hasBlockAtPosition(Vector3 position) {
+        return chunks.blockHeightForPosition(position) > 0;
+    }
+
     private int lowestBlockHeight(Vector3 position) {
         return chunks.lowestBlockHeight(position);
     }
