@@ -25,19 +25,12 @@ public static class Program
 		if (at >= 0 && at + 1 < args.Length) {
 			data = args[at + 1];
 		}
-		Directory.CreateDirectory(data);
 		TextReader script = args[0] == "-" ? Console.In : new StreamReader(args[0]);
-		Engine.Start(1024, 768, data);
-		Engine.LoadScene("MenuScene");
-		ReportScene();
+		Boot(data);
 		string line;
 		while ((line = script.ReadLine()) != null && !Engine.quitRequested) {
-			string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0 || words[0].StartsWith("#")) {
-				continue;
-			}
 			try {
-				Run(words);
+				Run(line);
 			}
 			catch (Exception e) {
 				Console.WriteLine("error: " + line + ": " + e.Message);
@@ -49,8 +42,21 @@ public static class Program
 		return 0;
 	}
 
-	static void Run(string[] words)
+	public static void Boot(string data)
 	{
+		Directory.CreateDirectory(data);
+		lastScene = null;
+		Engine.Start(1024, 768, data);
+		Engine.LoadScene("MenuScene");
+		ReportScene();
+	}
+
+	public static void Run(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#")) {
+			return;
+		}
 		switch (words[0]) {
 		case "wait":
 			int frames = Mathf.RoundToInt(Parse(words[1]) / Frame);

@@ -94,8 +94,8 @@ public class BackButton : MonoBehaviour {
         ScreenShotCamera shotCamera = GameObject.Find("ScreenShotCamera").GetComponent<ScreenShotCamera>();
         shotCamera.SaveScreenShot(thumbNailPath);
 
-        //If we are overwriting a file, we remove the old one (in case the name of the file changes, which should happen pretty much always)
-        if (!string.IsNullOrEmpty(orgPath)) {
+        //If we are overwriting a file, we remove the old one, unless a save within the same second gave the new one its name
+        if (!string.IsNullOrEmpty(orgPath) && orgPath != path) {
             TryDeleteFile(orgPath);
             TryDeleteFile(orgPath + ".png");
         }

@@ -18,6 +18,15 @@ public class ColoredBlock : MonoBehaviour {
 		}
 	}
 	
+	void Start() {
+		World.Instance.changedActiveColor += HandleChangedActiveColor;
+		HandleChangedActiveColor(World.Instance.currentColor);
+	}
+	
+	void HandleChangedActiveColor(int index) {
+		color = World.Instance.colorForBlockType(index);
+	}
+	
 	void UpdateColor() {
 		block.renderer.material.color = color;
 	}

@@ -25,7 +25,7 @@ public class TouchController : MonoBehaviour
 
 	private CameraController cameraController;
 
-	private int cameraReceiver;
+	private int cameraReceiver = -1;
 
 	public bool selectCharactersInWorld = true;
 

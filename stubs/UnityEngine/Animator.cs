@@ -18,7 +18,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		class State { public string name; public float length; public bool loop; }
+		class State { public string name; public float length; public bool loop; public float turn; }
 		class Param { public string name; public float value; public bool trigger; }
 		class Transition { public int from, to; public float duration; public string[] conditions; }
 
@@ -36,14 +36,22 @@ namespace UnityEngine
 			return (int)h;
 		}
 
-		// Scene setup: the first state added is the default one.
-		public void AddState(string name, float length, bool loop)
+		// Scene setup: the first state added is the default one. turn: the degrees about y that its clip
+		// turns this object over its length (root motion).
+		public void AddState(string name, float length, bool loop, float turn = 0f)
 		{
 			State s = new State();
 			s.name = name;
 			s.length = length;
 			s.loop = loop;
+			s.turn = turn;
 			states.Add(s);
+		}
+
+		void RootMotion(State s, float t, float dt)
+		{
+			if (s.turn != 0f && s.length > 0f)
+				transform.Rotate(0f, s.turn * (Mathf.Min(t, s.length) - Mathf.Min(t - dt, s.length)) / s.length, 0f, Space.World);
 		}
 
 		// Scene setup: duration in seconds; every condition must hold. A condition is "Name" (bool or
@@ -121,9 +129,11 @@ namespace UnityEngine
 			if (states.Count == 0) return;
 			float dt = Time.deltaTime * speed;
 			time += dt;
+			RootMotion(states[current], time, dt);
 			if (next >= 0)
 			{
 				nextTime += dt;
+				RootMotion(states[next], nextTime, dt);
 				transitionTime += dt;
 				if (transitionTime < transitionDuration) return;
 				current = next;

@@ -57,6 +57,8 @@ namespace UnityEngine
 			Application.persistentDataPath = dataPath;
 			PlayerPrefs.Load();
 			Input.Reset();
+			AudioSource.played.Clear();
+			RenderTexture.active = null;
 		}
 
 		static void Wipe(GameObject go)
