@@ -125,8 +125,8 @@ public static class Program
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
-	// "X Y" in pixels, or the name of a scene object: the centre of its collider seen through the camera
-	// that renders its layer.
+	// "X Y" in pixels, or the name of a scene object (a copy's "(Clone)" may be left out): the centre of its
+	// collider seen through the camera that renders its layer.
 	static Vector2 Target(string[] words, int from, out int next)
 	{
 		float x;
@@ -135,10 +135,11 @@ public static class Program
 			return new Vector2(x, Parse(words[from + 1]));
 		}
 		next = from + 1;
-		GameObject go = Engine.SceneObjects().Where(o => o.name == words[from] && o.collider != null)
+		string name = words[from];
+		GameObject go = Engine.SceneObjects().Where(o => (o.name == name || o.name == name + "(Clone)") && o.collider != null)
 			.OrderByDescending(o => o.activeInHierarchy).FirstOrDefault();
 		if (go == null) {
-			throw new ArgumentException("no object with a collider named " + words[from]);
+			throw new ArgumentException("no object with a collider named " + name);
 		}
 		Vector3 screen = CameraFor(go.layer).WorldToScreenPoint(go.collider.bounds.center);
 		return new Vector2(screen.x, screen.y);

@@ -12,8 +12,8 @@ public class ControlTests {
 
 	static void StartLevel(string character) {
 		Harness.Boot();
-		PlayerPrefs.SetInt("hasPlayedTutorial", 1);
-		Harness.Run("wait 1", "tap PlayButton", "wait 2", "tap LevelButton(Clone)", "wait 5");
+		Harness.NewGame(true);
+		Harness.Run("wait 5");
 		if (character != null) {
 			Harness.Run("tap CharactersButton", "wait 1", "tap Select" + character, "wait 2");
 		}
@@ -60,10 +60,6 @@ public class ControlTests {
 		Harness.Run(Move(p + new Vector2(0, pixels + 1)), "up", "wait 3");
 	}
 
-	static Character Selected() {
-		return Harness.Find<ToolController>().activeCharacter;
-	}
-
 	static Vector3 Facing(Character c) {
 		return c.characterModel.transform.forward;
 	}
@@ -93,7 +89,7 @@ public class ControlTests {
 	[Fact]
 	public void G5BlockManLegacyDropsStompsAndTurns() {
 		StartLevel(null);
-		Character man = Selected();
+		Character man = Harness.Selected();
 		Assert.IsType<BlockManLegacy>(man);
 		Column(P(-2, 0, 1), 1, 5);
 		Hold("BlockWalkButton", 1);
@@ -120,7 +116,7 @@ public class ControlTests {
 	[Fact]
 	public void G6BlockCharacter2DropsAnimatedBlocksAndStomps() {
 		StartLevel("BlockCharacter2");
-		Character man = Selected();
+		Character man = Harness.Selected();
 		Column(P(2, 0, 0), 1, 5);
 		Harness.Run("down BlockWalkButton(Clone)", "wait 0.2");
 		// The dropped block animates in before it becomes a world block.
@@ -137,7 +133,7 @@ public class ControlTests {
 	[Fact]
 	public void G7BallRollsWithTheCameraPaintsAndCoasts() {
 		StartLevel("BallCharacter");
-		Character ball = Selected();
+		Character ball = Harness.Selected();
 		// A drag on the world turns the camera first.
 		Harness.Run("down 200 500", "move 300 500", "move 400 500", "up", "wait 1");
 		Assert.InRange(Camera.main.transform.eulerAngles.y, 30, 60);
@@ -167,7 +163,7 @@ public class ControlTests {
 	[Fact]
 	public void G8JumpManWalksJumpsOntoBlocksAndTurns() {
 		StartLevel("JumpMan");
-		Character man = Selected();
+		Character man = Harness.Selected();
 		Column(P(0, 0, 2), 1, 3);
 		Hold("WalkButton", 1);
 		Assert.InRange(man.transform.position.z, 1, 1.5f);
@@ -182,7 +178,7 @@ public class ControlTests {
 	[Fact]
 	public void G9StretchManSetsHeightAndPlacesCube() {
 		StartLevel("StretchMan");
-		Character man = Selected();
+		Character man = Harness.Selected();
 		Roll(-20, 0, 5);
 		Harness.Run("wait 3");
 		Vector3 at = man.transform.position;
@@ -218,7 +214,7 @@ public class ControlTests {
 	[Fact]
 	public void G11CraneDropsBlocksAndTurns() {
 		StartLevel("CraneMan");
-		Character crane = Selected();
+		Character crane = Harness.Selected();
 		Harness.Run("tap CraneButton(Clone)", "wait 0.2");
 		Assert.False(W.hasBlockAtPosition(P(4, 0, -2), 1));
 		Harness.Run("wait 1.3", "tap CraneButton(Clone)", "wait 1.5");
@@ -239,7 +235,7 @@ public class ControlTests {
 	[InlineData("BlockCharacter2", true)]
 	public void BlockFiguresStayInPlayAreaAndOffOthers(string figure, bool otherAhead) {
 		StartLevel(figure);
-		Character man = Selected();
+		Character man = Harness.Selected();
 		man.transform.position = P(man.transform.position.x, 0, otherAhead ? 0 : 29);
 		Harness.Find<JumpMan>().transform.position = man.transform.position + P(0, 0, 3);
 		Harness.Run("wait 0.2");
@@ -259,7 +255,7 @@ public class ControlTests {
 		Hold("BlockWalkButton", .5f);
 		Assert.Equal(height - 1, W.blockHeightForPosition(P(-2, 0, -1)));
 		Assert.Equal(height - 1, Harness.Find<BlockExplosion>().transform.position.y);
-		Near(P(-2, 0, -2), Selected().transform.position);
+		Near(P(-2, 0, -2), Harness.Selected().transform.position);
 	}
 
 	// The wheel eases to the nearest whole step, within 0 and maxHeight (4).
@@ -271,6 +267,6 @@ public class ControlTests {
 	public void HeightWheelSnapsToWholeSteps(float steps, float height) {
 		StartLevel("StretchMan");
 		Stretch(steps);
-		Assert.Equal(height, Selected().height, 2);
+		Assert.Equal(height, Harness.Selected().height, 2);
 	}
 }

@@ -6,14 +6,6 @@ using Xunit;
 // MainScene's game part (issue 4): level start, tutorial, touch and camera, control sets, sound; then the
 // rules they rest on.
 public class GameTests {
-	static GameObject Named(string name) {
-		return Engine.SceneObjects().First(o => o.name == name);
-	}
-
-	static Character Selected() {
-		return Harness.Find<ToolController>().activeCharacter;
-	}
-
 	static string[] Controls() {
 		return Harness.Find<ToolController>().toolHolders.Cast<GameObject>().Select(o => o.name.Replace("(Clone)", "")).ToArray();
 	}
@@ -22,52 +14,43 @@ public class GameTests {
 		return Camera.main.transform.rotation.eulerAngles.y;
 	}
 
-	// A new game from the menu's new-level slot; with tutorialPlayed the tutorial flag is stored first.
-	static void NewGame(bool tutorialPlayed) {
-		if (tutorialPlayed) {
-			PlayerPrefs.SetInt("hasPlayedTutorial", 1);
-		}
-		Harness.Run("wait 0.1", "tap PlayButton", "wait 1.2", "tap LevelButton(Clone)");
-		Assert.Equal("MainScene", Engine.sceneName);
-	}
-
 	static void Select(string name) {
 		Harness.Run("tap CharactersButton", "wait 0.8", "tap Select" + name, "wait 0.3");
 	}
 
 	static string MoveFrom(string hudObject, float dx, float dy) {
-		Vector3 p = Named("HUDCamera").camera.WorldToScreenPoint(Named(hudObject).collider.bounds.center);
+		Vector3 p = Harness.Named("HUDCamera").camera.WorldToScreenPoint(Harness.Named(hudObject).collider.bounds.center);
 		return "move " + (int)(p.x + dx) + " " + (int)(p.y + dy);
 	}
 
 	[Fact]
 	public void G1_NewGameLoadsHalfASecondInThenPansToCharacterAndShowsMenusAndControls() {
 		Harness.Boot();
-		NewGame(true);
+		Harness.NewGame(true);
 		LevelStart start = Harness.Find<LevelStart>();
 		Harness.Run("wait 0.4");
 		Assert.False(start.levelLoaded);
 		Assert.True(Vector3.Distance(new Vector3(0, 20, 50), Camera.main.transform.position) < .01f);
 		Harness.Run("wait 0.2");
 		Assert.True(start.levelLoaded);
-		Assert.False(Named("QuitButton").activeInHierarchy);
+		Assert.False(Harness.Named("QuitButton").activeInHierarchy);
 		Harness.Run("wait 2.2");
-		Character man = Selected();
+		Character man = Harness.Selected();
 		Assert.Equal("BlockManLegacy", man.name);
 		Assert.True(Harness.Find<CameraController>().enabled);
 		Assert.True(Vector3.Distance(man.transform.position + Vector3.up + start.cameraOffsetFromCharacter, Camera.main.transform.position) < .1f);
-		Assert.True(Named("QuitButton").activeInHierarchy && Named("ColorButton").activeInHierarchy && Named("CharactersButton").activeInHierarchy);
+		Assert.True(Harness.Named("QuitButton").activeInHierarchy && Harness.Named("ColorButton").activeInHierarchy && Harness.Named("CharactersButton").activeInHierarchy);
 		Assert.Equal(new[] { "ToggleButton", "BlockWalkButton", "Lever" }, Controls());
 	}
 
 	[Fact]
 	public void G2_FirstNewGamePlaysJumpManDemoThenGivesControlsThenMenus() {
 		Harness.Boot();
-		NewGame(false);
+		Harness.NewGame(false);
 		Harness.Run("wait 3");
 		JumpMan jumpMan = Harness.Find<JumpMan>();
 		CameraController cameraController = Harness.Find<CameraController>();
-		Assert.Null(Selected());
+		Assert.Null(Harness.Selected());
 		Assert.True(cameraController.clampYawAngle);
 		Assert.Equal(2f, Harness.Find<StretchMan>().height);
 		float highest = 0;
@@ -79,29 +62,29 @@ public class GameTests {
 		Harness.Run("wait 3");
 		Assert.True(jumpMan.transform.position.x < -.5f);
 		Harness.Run("wait 7");
-		Assert.Equal(jumpMan, Selected());
+		Assert.Equal(jumpMan, Harness.Selected());
 		Assert.False(cameraController.clampYawAngle);
 		Assert.Equal(new[] { "WalkButton", "JumpButton", "Lever" }, Controls());
-		Assert.False(Named("CharactersButton").activeInHierarchy);
+		Assert.False(Harness.Named("CharactersButton").activeInHierarchy);
 
 		// Each control used 3 s: the character menu; a character change after the one the tutorial made: the rest.
 		Harness.Run("tap WalkButton(Clone)", "tap WalkButton(Clone)", "tap JumpButton(Clone)", "tap JumpButton(Clone)");
 		Harness.Run("down Lever(Clone)", MoveFrom("Lever(Clone)", 300, 0), "up", "wait 1.1");
-		Assert.True(Named("CharactersButton").activeInHierarchy);
-		Assert.False(Named("QuitButton").activeInHierarchy);
+		Assert.True(Harness.Named("CharactersButton").activeInHierarchy);
+		Assert.False(Harness.Named("QuitButton").activeInHierarchy);
 		Harness.Run("wait 1");
 		Select("PaintMan");
 		Harness.Run("wait 2");
-		Assert.True(Named("QuitButton").activeInHierarchy && Named("ColorButton").activeInHierarchy);
+		Assert.True(Harness.Named("QuitButton").activeInHierarchy && Harness.Named("ColorButton").activeInHierarchy);
 	}
 
 	[Fact]
 	public void G3_TapSelectsCharacterCameraFollowsOneFingerOrbitsPinchZooms() {
 		Harness.Boot();
-		NewGame(true);
+		Harness.NewGame(true);
 		Harness.Run("wait 3", "tap PaintMan", "wait 2");
-		GameObject paintMan = Named("PaintMan");
-		Assert.Equal("PaintMan", Selected().name);
+		GameObject paintMan = Harness.Named("PaintMan");
+		Assert.Equal("PaintMan", Harness.Selected().name);
 		Assert.Contains("select", AudioSource.played);
 		Vector3 target = Harness.Find<CameraController>().target.transform.position;
 		Assert.True(Vector3.Distance(paintMan.transform.position, target) < .5f);
@@ -117,7 +100,7 @@ public class GameTests {
 	[Fact]
 	public void G4_EachCharacterBringsItsControlSetScaledToTheScreen() {
 		Harness.Boot();
-		NewGame(true);
+		Harness.NewGame(true);
 		Harness.Run("wait 4");
 		GameObject first = (GameObject)Harness.Find<ToolController>().toolHolders[0];
 		string[][] sets = {
@@ -130,7 +113,7 @@ public class GameTests {
 		};
 		foreach (string[] set in sets) {
 			Select(set[0]);
-			Assert.Equal(set[0], Selected().name);
+			Assert.Equal(set[0], Harness.Selected().name);
 			Assert.Equal(set.Skip(1), Controls());
 			foreach (GameObject holder in Harness.Find<ToolController>().toolHolders) {
 				Assert.Equal(1024 / 4000f, holder.transform.localScale.x, 4);
@@ -142,9 +125,9 @@ public class GameTests {
 	[Fact]
 	public void G16_EffectsTakeTurnsOverEightSourcesThreeDOverFiveMusicApart() {
 		Harness.Boot();
-		NewGame(true);
+		Harness.NewGame(true);
 		Harness.Run("wait 3");
-		AudioSource[] sources = Named("AudioManager").GetComponents<AudioSource>();
+		AudioSource[] sources = Harness.Named("AudioManager").GetComponents<AudioSource>();
 		Assert.Equal(9, sources.Length);
 		AudioManager.Play("theme", true);
 		for (int i = 0; i < 8; i++) {
@@ -170,7 +153,7 @@ public class GameTests {
 	[Fact]
 	public void NewGameCounterAndOnceOnlyTutorialPickTheLevelSavedLevelsLeaveThem() {
 		Harness.Boot();
-		NewGame(false);
+		Harness.NewGame(false);
 		Harness.Run("wait 0.6");
 		Assert.True(Harness.Find<LevelStart>().GetWillPlayTutorial());
 		Assert.True(World.Instance.hasBlockAtPosition(new Vector3(2, 0, 0)));
@@ -178,13 +161,13 @@ public class GameTests {
 
 		// Counter 2: no tutorial, empty level; counter 3 (3 + 2 a multiple of 5): newLevel1's column of four.
 		Program.Boot(Harness.data);
-		NewGame(false);
+		Harness.NewGame(false);
 		Harness.Run("wait 0.6");
 		Assert.False(Harness.Find<LevelStart>().GetWillPlayTutorial());
 		Assert.Equal(2, PlayerPrefs.GetInt("newLevelsStarted"));
 		Assert.False(World.Instance.hasBlockAtPosition(new Vector3(2, 0, 0)));
 		Program.Boot(Harness.data);
-		NewGame(false);
+		Harness.NewGame(false);
 		Harness.Run("wait 0.6");
 		Assert.Equal(4, World.Instance.blockHeightForPosition(new Vector3(4, 0, 4)));
 
@@ -205,7 +188,7 @@ public class GameTests {
 	[Fact]
 	public void CharactersStopAtPlayAreaEdgeAndBeforeOtherCharacters() {
 		Harness.Boot();
-		NewGame(true);
+		Harness.NewGame(true);
 		Harness.Run("wait 3");
 		TouchController touch = Harness.Find<TouchController>();
 		BlockManLegacy legacy = Harness.Find<BlockManLegacy>();
@@ -245,7 +228,7 @@ public class GameTests {
 	[Fact]
 	public void ToolRoutingKeepsFingersOnTheirControlLeavesUiAloneAndPicksSetByToolSet() {
 		Harness.Boot();
-		NewGame(true);
+		Harness.NewGame(true);
 		Harness.Run("wait 3");
 		float yaw = Yaw();
 		Harness.Run("down CharactersButton", "move 900 100", "up");
@@ -267,12 +250,12 @@ public class GameTests {
 
 		// Set 3 brings no controls; a set not listed brings the crane's.
 		TouchController touch = Harness.Find<TouchController>();
-		touch.SelectCharacter(Named("JumpMan"), true);
+		touch.SelectCharacter(Harness.Named("JumpMan"), true);
 		legacy.toolSet = 3;
 		touch.SelectCharacter(legacy.gameObject, true);
 		Assert.Empty(Controls());
 		Harness.Find<PaintMan>().toolSet = 9;
-		touch.SelectCharacter(Named("PaintMan"), true);
+		touch.SelectCharacter(Harness.Named("PaintMan"), true);
 		Assert.Equal(new[] { "Ball", "CraneButton", "Lever" }, Controls());
 	}
 }

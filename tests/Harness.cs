@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,23 @@ public static class Harness {
 		foreach (string line in lines) {
 			Program.Run(line);
 		}
+	}
+
+	// A new game from the menu's new-level slot; with tutorialPlayed the tutorial flag is stored first.
+	public static void NewGame(bool tutorialPlayed) {
+		if (tutorialPlayed) {
+			PlayerPrefs.SetInt("hasPlayedTutorial", 1);
+		}
+		Run("wait 0.1", "tap PlayButton", "wait 1.2", "tap LevelButton");
+		Assert.Equal("MainScene", Engine.sceneName);
+	}
+
+	public static GameObject Named(string name) {
+		return Engine.SceneObjects().First(o => o.name == name);
+	}
+
+	public static Character Selected() {
+		return Find<ToolController>().activeCharacter;
 	}
 
 	public static T Find<T>() where T : UnityEngine.Object {

@@ -6,21 +6,17 @@ using Xunit;
 
 // MainScene's menus (issue 5): colour wheel, character menu, photo, save and leave; then their rules.
 public class MainMenuTests {
-	static GameObject Named(string name) {
-		return Engine.SceneObjects().First(o => o.name == name);
-	}
-
 	// A new game (tutorial already played) from the menu, its menus shown.
 	static void NewGame() {
 		Harness.Boot();
-		PlayerPrefs.SetInt("hasPlayedTutorial", 1);
-		Harness.Run("wait 0.1", "tap PlayButton", "wait 1.2", "tap LevelButton(Clone)", "wait 3.5");
-		Assert.True(Named("QuitButton").activeInHierarchy);
+		Harness.NewGame(true);
+		Harness.Run("wait 3.5");
+		Assert.True(Harness.Named("QuitButton").activeInHierarchy);
 	}
 
 	// A tap on the wheel, units from its centre at an angle in degrees (the wheel scales with the screen).
 	static string Wheel(float units, float degrees) {
-		float r = units * Named("ColorWheelRoot").transform.localScale.x, a = degrees * Mathf.Deg2Rad;
+		float r = units * Harness.Named("ColorWheelRoot").transform.localScale.x, a = degrees * Mathf.Deg2Rad;
 		return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", 512 + r * Mathf.Cos(a), 384 + r * Mathf.Sin(a));
 	}
 
@@ -32,9 +28,9 @@ public class MainMenuTests {
 	public void G12_PaintButtonOpensWheelOfTableColoursAndARingTapPicksTheColour() {
 		NewGame();
 		Harness.Run("tap ColorButton", "wait 0.2");
-		Assert.True(Named("ColorWheel").activeInHierarchy);
-		Assert.False(Named("QuitButton").activeInHierarchy);
-		ColorSwatch[] swatches = Named("ColorWheel").GetComponentsInChildren<ColorSwatch>();
+		Assert.True(Harness.Named("ColorWheel").activeInHierarchy);
+		Assert.False(Harness.Named("QuitButton").activeInHierarchy);
+		ColorSwatch[] swatches = Harness.Named("ColorWheel").GetComponentsInChildren<ColorSwatch>();
 		Assert.Equal(32, swatches.Length);
 		for (int i = 0; i < 32; i++) {
 			Assert.Equal(i < 16 ? "ColorWheelOuter(Clone)" : "ColorWheelInner(Clone)", swatches[i].name);
@@ -43,26 +39,26 @@ public class MainMenuTests {
 		Harness.Run(Wheel(95, 101.25f));
 		Assert.Equal(20, World.Instance.currentColor);
 		Harness.Run("tap 512 100");
-		Assert.False(Named("ColorWheelAnchor").activeSelf);
-		Assert.True(Named("ColorButton").activeInHierarchy && Named("QuitButton").activeInHierarchy);
+		Assert.False(Harness.Named("ColorWheelAnchor").activeSelf);
+		Assert.True(Harness.Named("ColorButton").activeInHierarchy && Harness.Named("QuitButton").activeInHierarchy);
 	}
 
 	[Fact]
 	public void G13_CharactersButtonOpensPanelAndATapSelectsAndClosesIt() {
 		NewGame();
 		Harness.Run("tap CharactersButton", "wait 0.8");
-		Assert.Equal(30f, Named("SelectJumpMan").transform.localPosition.y);
+		Assert.Equal(30f, Harness.Named("SelectJumpMan").transform.localPosition.y);
 		Harness.Run("tap SelectJumpMan", "wait 1");
 		Assert.Equal("JumpMan", Harness.Find<ToolController>().activeCharacter.name);
-		Assert.Equal(-50f, Named("SelectJumpMan").transform.localPosition.y);
-		Assert.Equal(50f, Named("CharactersButton").transform.localPosition.y);
+		Assert.Equal(-50f, Harness.Named("SelectJumpMan").transform.localPosition.y);
+		Assert.Equal(50f, Harness.Named("CharactersButton").transform.localPosition.y);
 	}
 
 	[Fact]
 	public void G14_PhotoHidesMenusSavesWithLogoSlidesInAndATapBringsMenusBack() {
 		NewGame();
 		Harness.Run("tap PhotoButton", "wait 0.2");
-		Assert.False(Named("QuitButton").activeInHierarchy || Named("ColorButton").activeInHierarchy);
+		Assert.False(Harness.Named("QuitButton").activeInHierarchy || Harness.Named("ColorButton").activeInHierarchy);
 		Harness.Run("wait 2.5");
 		PhotoFrame frame = Harness.Find<PhotoFrame>();
 		Assert.Equal(Vector3.zero, frame.transform.localPosition);
@@ -71,7 +67,7 @@ public class MainMenuTests {
 		Assert.NotEqual(shot.GetPixel(10, 10), shot.GetPixel(shot.width - 52, 36));
 		Harness.Run("tap Photo", "wait 1");
 		Assert.False(frame.gameObject.activeSelf);
-		Assert.True(Named("QuitButton").activeInHierarchy && Named("PhotoIcon").activeInHierarchy);
+		Assert.True(Harness.Named("QuitButton").activeInHierarchy && Harness.Named("PhotoIcon").activeInHierarchy);
 		Assert.False(Harness.Find<MainSceneMenu2>().isTakingPhoto);
 	}
 
@@ -101,10 +97,10 @@ public class MainMenuTests {
 			World.Instance.currentColor = 3;
 			Harness.Run("tap ColorButton", "wait 0.1", Wheel(c[0], c[1]));
 			Assert.Equal(c[2] < 0 ? 3 : (int)c[2], World.Instance.currentColor);
-			Assert.Equal(c[3] > 0, Named("ColorWheelAnchor").activeSelf);
+			Assert.Equal(c[3] > 0, Harness.Named("ColorWheelAnchor").activeSelf);
 			if (c[3] > 0) {
 				Harness.Run("tap ColorWheelClose");
-				Assert.False(Named("ColorWheelAnchor").activeSelf);
+				Assert.False(Harness.Named("ColorWheelAnchor").activeSelf);
 			}
 		}
 	}
@@ -117,7 +113,7 @@ public class MainMenuTests {
 		Harness.Run("tap PhotoButton", "wait 0.5");
 		menu.ShowColorWheel();
 		menu.ShowCharacterMenu();
-		Assert.False(Named("ColorWheelAnchor").activeSelf || Named("CharacterPanel").activeSelf);
+		Assert.False(Harness.Named("ColorWheelAnchor").activeSelf || Harness.Named("CharacterPanel").activeSelf);
 		// The frame ignores taps while it slides in and fades.
 		Harness.Run("tap Photo", "wait 1");
 		Assert.True(Harness.Find<PhotoFrame>().gameObject.activeSelf);
@@ -127,11 +123,11 @@ public class MainMenuTests {
 		World.Instance.addBlockAtPosition(new Vector3(-2, 0, 0), 5, 0);
 		Harness.Run("down BlockWalkButton(Clone)", "wait 1.2", "up", "tap PhotoButton", "key Escape", "wait 0.5");
 		Assert.False(World.Instance.hasBlockAtPosition(new Vector3(-2, 0, 0)));
-		Assert.False(Named("PhotoButton").collider.enabled || Named("QuitButton").collider.enabled);
+		Assert.False(Harness.Named("PhotoButton").collider.enabled || Harness.Named("QuitButton").collider.enabled);
 		Assert.Null(Harness.Find<PhotoFrame>());
 		Assert.Equal("MainScene", Engine.sceneName);
 		Harness.Run("wait 2");
-		Assert.True(Named("PhotoButton").collider.enabled && Named("QuitButton").collider.enabled);
+		Assert.True(Harness.Named("PhotoButton").collider.enabled && Harness.Named("QuitButton").collider.enabled);
 	}
 
 	[Fact]

@@ -11,12 +11,8 @@ public class MenuTests {
 		return "tap " + (512 + (k % 3 - 1) * 300) + " " + (534 - k / 3 * 300);
 	}
 
-	static GameObject Named(string name) {
-		return Engine.SceneObjects().First(o => o.name == name);
-	}
-
 	static string[] SlotPaths() {
-		return Named("LevelGrid").GetComponentsInChildren<LevelButton>().Select(b => b.path).ToArray();
+		return Harness.Named("LevelGrid").GetComponentsInChildren<LevelButton>().Select(b => b.path).ToArray();
 	}
 
 	// n saved levels with thumbnails, a day apart; returned newest first.
@@ -35,7 +31,7 @@ public class MenuTests {
 
 	static void OpenGrid() {
 		Harness.Run("wait 0.1", "tap PlayButton", "wait 1.2");
-		Assert.True(Named("LevelGrid").activeSelf);
+		Assert.True(Harness.Named("LevelGrid").activeSelf);
 	}
 
 	[Fact]
@@ -45,7 +41,7 @@ public class MenuTests {
 		Assert.Equal("App Started {count=1}", TBGrowTool.events.Last());
 		Assert.Equal(1, PlayerPrefs.GetInt("save_snapshots_enabled"));
 		Assert.Equal(1f, AudioListener.volume);
-		Assert.False(Named("LevelGrid").activeSelf);
+		Assert.False(Harness.Named("LevelGrid").activeSelf);
 		Harness.Run("key Escape");
 		Assert.True(Engine.quitRequested);
 
@@ -58,17 +54,17 @@ public class MenuTests {
 	public void M2_PlayShowsGridAfterTweenAndBackBringsPlayBack() {
 		Harness.Boot();
 		Harness.Run("wait 0.1", "tap PlayButton", "wait 0.5");
-		Assert.False(Named("PlayButton").activeSelf);
+		Assert.False(Harness.Named("PlayButton").activeSelf);
 		Assert.False(SettingsButton.sharedInstance.gameObject.activeSelf);
-		Assert.False(Named("LevelGrid").activeSelf);
+		Assert.False(Harness.Named("LevelGrid").activeSelf);
 		Harness.Run("wait 0.7", "key Escape");
-		Assert.True(Named("LevelGrid").activeSelf);
-		Assert.Equal(Named("Camera Level Select Position").transform.position, Camera.main.transform.position);
+		Assert.True(Harness.Named("LevelGrid").activeSelf);
+		Assert.Equal(Harness.Named("Camera Level Select Position").transform.position, Camera.main.transform.position);
 		Assert.False(Engine.quitRequested);
 
 		Harness.Run("tap BackButton", "wait 1.2");
-		Assert.False(Named("LevelGrid").activeSelf);
-		Assert.True(Named("PlayButton").activeSelf);
+		Assert.False(Harness.Named("LevelGrid").activeSelf);
+		Assert.True(Harness.Named("PlayButton").activeSelf);
 		Assert.True(SettingsButton.sharedInstance.gameObject.activeSelf);
 		Assert.Equal(new Vector3(0, 3, -12), Camera.main.transform.position);
 
@@ -105,10 +101,10 @@ public class MenuTests {
 		GameState.Instance.currentMenuPage = 1;
 		Engine.LoadScene("MenuScene");
 		Harness.Run("wait 0.1");
-		Assert.Equal(Named("Camera Level Select Position").transform.position, Camera.main.transform.position);
-		Assert.False(Named("PlayButton").activeSelf);
+		Assert.Equal(Harness.Named("Camera Level Select Position").transform.position, Camera.main.transform.position);
+		Assert.False(Harness.Named("PlayButton").activeSelf);
 		Harness.Run("wait 1.1", "key Escape");
-		Assert.True(Named("LevelGrid").activeSelf);
+		Assert.True(Harness.Named("LevelGrid").activeSelf);
 		Assert.Equal(3, SlotPaths().Length);
 		Assert.False(Engine.quitRequested);
 	}
@@ -125,8 +121,8 @@ public class MenuTests {
 		finally {
 			ParentalLock.visible = false;
 		}
-		Assert.True(Named("PlayButton").activeSelf);
-		Assert.False(Named("LevelGrid").activeSelf);
+		Assert.True(Harness.Named("PlayButton").activeSelf);
+		Assert.False(Harness.Named("LevelGrid").activeSelf);
 	}
 
 	// M3: the grid's rules
@@ -138,7 +134,7 @@ public class MenuTests {
 		OpenGrid();
 		Harness.Run("wait 0.1");
 		Assert.Equal(new[] { "" }.Concat(levels.Take(5)), SlotPaths());
-		foreach (GridItem item in Named("LevelGrid").GetComponentsInChildren<GridItem>()) {
+		foreach (GridItem item in Harness.Named("LevelGrid").GetComponentsInChildren<GridItem>()) {
 			Assert.True(item.didLoadImage);
 			Assert.False(item.spinner.activeSelf);
 		}
@@ -159,8 +155,8 @@ public class MenuTests {
 		string[] levels = Levels(2);
 		OpenGrid();
 		Harness.Run("tap DeleteMode");
-		Assert.True(Named("DeleteOn").activeSelf);
-		GridDeleteButton[] deletes = Named("LevelGrid").GetComponentsInChildren<GridDeleteButton>();
+		Assert.True(Harness.Named("DeleteOn").activeSelf);
+		GridDeleteButton[] deletes = Harness.Named("LevelGrid").GetComponentsInChildren<GridDeleteButton>();
 		Assert.Equal(2, deletes.Length);
 		Assert.DoesNotContain(deletes, d => d.parentButton.path == "");
 
@@ -174,8 +170,8 @@ public class MenuTests {
 		Assert.Equal(new[] { "", levels[1] }, SlotPaths());
 
 		Harness.Run("tap DeleteMode");
-		Assert.False(Named("DeleteOn").activeSelf);
-		Assert.Empty(Named("LevelGrid").GetComponentsInChildren<GridDeleteButton>());
+		Assert.False(Harness.Named("DeleteOn").activeSelf);
+		Assert.Empty(Harness.Named("LevelGrid").GetComponentsInChildren<GridDeleteButton>());
 	}
 
 	[Fact]
