@@ -125,7 +125,7 @@ public static class Program
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
-	// "X Y" in pixels, or the name of a scene object (a copy's "(Clone)" may be left out): the centre of its
+	// "X Y" in pixels, or the name of an active scene object (a copy's "(Clone)" may be left out): the centre of its
 	// collider seen through the camera that renders its layer.
 	static Vector2 Target(string[] words, int from, out int next)
 	{
@@ -136,10 +136,9 @@ public static class Program
 		}
 		next = from + 1;
 		string name = words[from];
-		GameObject go = Engine.SceneObjects().Where(o => (o.name == name || o.name == name + "(Clone)") && o.collider != null)
-			.OrderByDescending(o => o.activeInHierarchy).FirstOrDefault();
+		GameObject go = Engine.SceneObjects().FirstOrDefault(o => (o.name == name || o.name == name + "(Clone)") && o.activeInHierarchy && o.collider != null);
 		if (go == null) {
-			throw new ArgumentException("no object with a collider named " + name);
+			throw new ArgumentException("no active object with a collider named " + name);
 		}
 		Vector3 screen = CameraFor(go.layer).WorldToScreenPoint(go.collider.bounds.center);
 		return new Vector2(screen.x, screen.y);

@@ -160,13 +160,13 @@ public class GameTests {
 		Assert.Equal(1, PlayerPrefs.GetInt("hasPlayedTutorial"));
 
 		// Counter 2: no tutorial, empty level; counter 3 (3 + 2 a multiple of 5): newLevel1's column of four.
-		Program.Boot(Harness.data);
+		Harness.Restart(Harness.data);
 		Harness.NewGame(false);
 		Harness.Run("wait 0.6");
 		Assert.False(Harness.Find<LevelStart>().GetWillPlayTutorial());
 		Assert.Equal(2, PlayerPrefs.GetInt("newLevelsStarted"));
 		Assert.False(World.Instance.hasBlockAtPosition(new Vector3(2, 0, 0)));
-		Program.Boot(Harness.data);
+		Harness.Restart(Harness.data);
 		Harness.NewGame(false);
 		Harness.Run("wait 0.6");
 		Assert.Equal(4, World.Instance.blockHeightForPosition(new Vector3(4, 0, 4)));

@@ -11,7 +11,12 @@ public static class Harness {
 	public static string data;
 
 	public static void Boot() {
-		data = Path.Combine(Path.GetTempPath(), "blocks-test-" + Guid.NewGuid().ToString("N"));
+		Restart(Path.Combine(Path.GetTempPath(), "blocks-test-" + Guid.NewGuid().ToString("N")));
+	}
+
+	// A new run of the player on the given data folder.
+	public static void Restart(string folder) {
+		data = folder;
 		GameState.Instance.levelToLoad = null;
 		GameState.Instance.currentMenuPage = 0;
 		GameState.Instance.didShowMenu = false;

@@ -45,7 +45,7 @@ public class MenuTests {
 		Harness.Run("key Escape");
 		Assert.True(Engine.quitRequested);
 
-		Program.Boot(Harness.data);
+		Harness.Restart(Harness.data);
 		Harness.Run("wait 0.2");
 		Assert.Equal("App Started {count=2}", TBGrowTool.events.Last());
 	}
