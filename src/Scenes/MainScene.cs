@@ -5,7 +5,6 @@ using UnityEngine;
 public static class MainScene {
 	[Scene("MainScene")]
 	static void Build() {
-		FPSHelper.SetTargetFPS();
 		// 32 colours: the colour wheel's 16 outer swatches (full hues), then 16 inner (light hues and greys).
 		ColorSettings colors = SceneKit.Obj("ColorSettings", null, Vector3.zero).AddComponent<ColorSettings>();
 		colors.blockColors = new Color[32];
