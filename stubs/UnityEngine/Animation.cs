@@ -119,27 +119,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation, float fadeLength = 0.3f)
-		{
-			Play(animation);
-		}
-
-		public void Stop()
-		{
-			foreach (AnimationState s in states) StopState(s);
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null) StopState(s);
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in states) s.time = 0f;
-		}
-
 		static void StopState(AnimationState s)
 		{
 			s.enabled = false;

@@ -129,8 +129,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		// Active scene objects only; "a/b" matches b whose parent is a, "/a/b" also needs a at the root.
 		public static GameObject Find(string name)
 		{
@@ -148,12 +146,6 @@ namespace UnityEngine
 				if (i < 0 && (!name.StartsWith("/") || t.parent == null)) return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -52,8 +52,6 @@ namespace UnityEngine
 			if (obj) Engine.pendingDestroy.Add(new KeyValuePair<Object, double>(obj, Engine.time + t));
 		}
 
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)

@@ -107,8 +107,6 @@ namespace UnityEngine
 		public bool loop = true;
 		public float duration = 1f;
 		public float emissionRate = 10f;
-		public bool enableEmission = true;
-		public Color startColor = Color.white;
 		public float time;
 		bool playing;
 

@@ -62,12 +62,6 @@ namespace UnityEngine
 		public void SetPixel(int x, int y, Color c) { pixels[Index(x, y)] = Stored(c); }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
-		public void SetPixels(Color[] colors)
-		{
-			for (int i = 0; i < pixels.Length && i < colors.Length; i++)
-				pixels[i] = Stored(colors[i]);
-		}
-
 		public void Apply() {}
 
 		// Reads RenderTexture.active, or the screen (the main camera's background colour) when none is active.
