@@ -147,9 +147,17 @@ public class MainMenuTests {
 		Assert.False(File.Exists(old + ".png"));
 		Assert.Contains("type=\"7\"", File.ReadAllText(save));
 
-		// An autosave and a save within the same second share a name: the level must survive.
+		// An autosave and a save within the same second share a name: the level must survive. The level
+		// reopens on the character and camera offset it was saved with.
+		Harness.Run("wait 1", "tap 512 534", "wait 3.5", "tap CharactersButton", "wait 0.8", "tap SelectStretchMan",
+			"down 512 600", "move 700 600", "up", "wait 3");
+		Vector3 offset = Harness.Find<CameraOffsetCalculator>().GetOffset();
+		Harness.Run("key Escape", "wait 1");
+		save = Saves().Single();
 		Harness.Run("wait 1", "tap 512 534", "wait 10.5");
 		Assert.Equal(save, GameState.Instance.levelToLoad);
+		Assert.IsType<StretchMan>(Harness.Selected());
+		Assert.True(Vector3.Distance(offset, Harness.Find<CameraOffsetCalculator>().GetOffset()) < 1.5f);
 		Harness.Run("pause", "resume", "key Escape", "wait 1");
 		Assert.StartsWith(Path.Combine(Harness.data, "1234567890-"), Saves().Single());
 	}
