@@ -71,12 +71,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = this[name];
-			return s != null ? s.clip : null;
-		}
-
 		public bool isPlaying
 		{
 			get

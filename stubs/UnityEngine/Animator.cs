@@ -5,21 +5,16 @@ namespace UnityEngine
 {
 	public struct AnimatorStateInfo
 	{
-		internal string name;
 		public int nameHash;
 		public float normalizedTime;
 		public float length;
 		public bool loop;
-		public bool IsName(string name)
-		{
-			return name == this.name || Animator.StringToHash(name) == nameHash;
-		}
 	}
 
 	public class Animator : Behaviour
 	{
 		class State { public string name; public float length; public bool loop; public float turn; }
-		class Param { public string name; public float value; public bool trigger; }
+		class Param { public string name; public float value; }
 		class Transition { public int from, to; public float duration; public string[] conditions; }
 
 		public float speed = 1f;
@@ -54,8 +49,8 @@ namespace UnityEngine
 				transform.Rotate(0f, s.turn * (Mathf.Min(t, s.length) - Mathf.Min(t - dt, s.length)) / s.length, 0f, Space.World);
 		}
 
-		// Scene setup: duration in seconds; every condition must hold. A condition is "Name" (bool or
-		// trigger set; a trigger is consumed), "!Name" (bool clear), "Name>v" or "Name<v" (float),
+		// Scene setup: duration in seconds; every condition must hold. A condition is "Name" (bool set),
+		// "!Name" (bool clear), "Name>v" or "Name<v" (float),
 		// "Name=v" (int), or "exitTime" (the source state has reached its end).
 		public void AddTransition(string from, string to, float duration, params string[] conditions)
 		{
@@ -87,8 +82,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { GetParam(name).value = value ? 1f : 0f; }
 		public void SetFloat(string name, float value) { GetParam(name).value = value; }
 		public void SetInteger(string name, int value) { GetParam(name).value = value; }
-		public void SetTrigger(string name) { Param p = GetParam(name); p.value = 1f; p.trigger = true; }
-		public void ResetTrigger(string name) { GetParam(name).value = 0f; }
 		public bool GetBool(string name) { return GetParam(name).value != 0f; }
 		public float GetFloat(string name) { return GetParam(name).value; }
 		public int GetInteger(string name) { return (int)GetParam(name).value; }
@@ -103,7 +96,6 @@ namespace UnityEngine
 			AnimatorStateInfo info = new AnimatorStateInfo();
 			if (states.Count == 0) return info;
 			State s = states[current];
-			info.name = s.name;
 			info.nameHash = StringToHash("Base Layer." + s.name);
 			info.length = s.length;
 			info.loop = s.loop;
@@ -148,11 +140,6 @@ namespace UnityEngine
 				foreach (string c in t.conditions)
 					ok = ok && Holds(c);
 				if (!ok) continue;
-				foreach (string c in t.conditions)
-				{
-					Param p = parameters.Find(x => x.name == c);
-					if (p != null && p.trigger) p.value = 0f;
-				}
 				next = t.to;
 				nextTime = transitionTime = 0f;
 				transitionDuration = t.duration;

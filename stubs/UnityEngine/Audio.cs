@@ -25,16 +25,13 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public float time;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
-		public float minDistance = 1f;
 		public float maxDistance = 500f;
 		bool playing;
 		int seenFrame = -2;
-		float oneShotLeft;
 
-		public bool isPlaying { get { return playing || oneShotLeft > 0f; } }
+		public bool isPlaying { get { return playing; } }
 
 		public void Play()
 		{
@@ -49,14 +46,6 @@ namespace UnityEngine
 		{
 			playing = false;
 			time = 0f;
-			oneShotLeft = 0f;
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
-			if (clip == null) return;
-			played.Add(clip.name);
-			oneShotLeft = Mathf.Max(oneShotLeft, clip.length);
 		}
 
 		// playOnAwake starts the clip when the object has just come on (no update last frame and
@@ -66,7 +55,6 @@ namespace UnityEngine
 			if (seenFrame < Time.frameCount - 1 && playOnAwake) Play();
 			seenFrame = Time.frameCount;
 			float dt = Time.deltaTime * Mathf.Abs(pitch);
-			oneShotLeft -= dt;
 			if (!playing) return;
 			time += dt;
 			float len = clip != null ? clip.length : 0f;

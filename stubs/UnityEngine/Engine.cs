@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static int prefabDepth;
 		internal static string pendingLevel;
 		internal static int frame, tick;
-		internal static double time, realTime, fixedTime, levelTime;
+		internal static double time, fixedTime, levelTime;
 		internal static bool inFixed;
 
 		static Dictionary<string, MethodInfo> scenes, prefabs;
@@ -47,7 +47,7 @@ namespace UnityEngine
 			sceneName = null;
 			quitRequested = false;
 			frame = tick = 0;
-			time = realTime = fixedTime = levelTime = 0;
+			time = fixedTime = levelTime = 0;
 			inFixed = false;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
@@ -93,13 +93,13 @@ namespace UnityEngine
 			}
 		}
 
-		// Destroys the scene (all but DontDestroyOnLoad objects) and builds the named [Scene].
+		// Destroys the scene and builds the named [Scene].
 		public static void LoadScene(string name)
 		{
 			MethodInfo m = Find(ref scenes, typeof(SceneAttribute), name);
 			if (m == null) { Debug.LogError("Level '" + name + "' couldn't be loaded."); return; }
 			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.transform.parent == null && !go.keep) DestroyGameObject(go);
+				if (!go.destroyed && go.transform.parent == null) DestroyGameObject(go);
 			Cleanup();
 			sceneName = name;
 			levelTime = time;
@@ -145,7 +145,6 @@ namespace UnityEngine
 		{
 			frame++;
 			time += frameTime * Time.timeScale;
-			realTime += frameTime;
 			Input.NextFrame();
 			StartPass();
 			while (fixedTime + Time.fixedDeltaTime <= time + 1e-6)
@@ -420,7 +419,6 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get { return (float)Engine.time; } }
 		public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelTime); } }
-		public static float realtimeSinceStartup { get { return (float)Engine.realTime; } }
 		public static int frameCount { get { return Engine.frame; } }
 	}
 }

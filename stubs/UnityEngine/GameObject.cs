@@ -9,7 +9,6 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component>();
 		internal bool activeField = true;
 		internal bool isAsset;
-		internal bool keep;
 		Transform trans;
 
 		public string tag = "Untagged";

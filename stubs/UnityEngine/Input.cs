@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input: touches and keys fed by the host a frame ahead; finger 0 acts as the mouse.
+// Stand-in for the Unity engine's Input: touches and keys fed by the host a frame ahead.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,19 +33,16 @@ namespace UnityEngine
 
 		static SortedDictionary<int, Finger> fingers = new SortedDictionary<int, Finger>();
 		static Touch[] current = new Touch[0];
-		static Vector2 mouse;
 		internal static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 
 		internal static void Reset()
 		{
 			fingers.Clear();
 			current = new Touch[0];
-			mouse = Vector2.zero;
 			pressed.Clear();
 			held.Clear();
 			down.Clear();
-			up.Clear();
 		}
 
 		// kind: 0 down, 1 move, 2 up.
@@ -84,12 +81,9 @@ namespace UnityEngine
 					t.deltaPosition = f.pos - start;
 				}
 				t.position = f.pos;
-				if (kv.Key == 0) mouse = f.pos;
 				list.Add(t);
 			}
 			current = list.ToArray();
-			up = new HashSet<KeyCode>(held);
-			up.ExceptWith(pressed);
 			down = new HashSet<KeyCode>(pressed);
 			down.ExceptWith(held);
 			held = pressed;
@@ -97,25 +91,8 @@ namespace UnityEngine
 		}
 
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-
-		static bool Mouse(int button, bool began, bool during, bool ended)
-		{
-			if (button != 0) return false;
-			foreach (Touch t in current)
-				if (t.fingerId == 0)
-					return t.phase == TouchPhase.Began ? began : t.phase == TouchPhase.Ended ? ended : during;
-			return false;
-		}
-
-		public static bool GetMouseButton(int button) { return Mouse(button, true, true, false); }
-		public static bool GetMouseButtonDown(int button) { return Mouse(button, true, false, false); }
-		public static bool GetMouseButtonUp(int button) { return Mouse(button, false, false, true); }
-		public static Vector3 mousePosition { get { return mouse; } }
 	}
 }

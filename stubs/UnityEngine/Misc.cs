@@ -10,7 +10,6 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 
 		public static string persistentDataPath { get; internal set; }
-		public static string loadedLevelName { get { return Engine.sceneName; } }
 
 		// Takes effect at the end of the frame.
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
@@ -35,7 +34,6 @@ namespace UnityEngine
 
 		public static void Log(object message) { Console.WriteLine(Text(message)); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + Text(message)); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + Text(message)); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objName; } set { objName = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public override bool Equals(object other)
@@ -53,12 +51,6 @@ namespace UnityEngine
 		}
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
-
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-			if (go) go.transform.root.gameObject.keep = true;
-		}
 
 		public static Object FindObjectOfType(Type type)
 		{

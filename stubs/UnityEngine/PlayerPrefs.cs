@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's PlayerPrefs: ints, floats and strings kept in a text file in the data folder, written on each change.
+// Stand-in for the Unity engine's PlayerPrefs: ints and floats kept in a text file in the data folder, written on each change.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
-		// One line a key: type letter (i, f, s), key and value, tab-separated and escaped.
+		// One line a key: type letter (i, f), key and value, tab-separated and escaped.
 		internal static void Load()
 		{
 			values.Clear();
@@ -24,7 +24,6 @@ namespace UnityEngine
 				string key = Unescape(p[1]), v = Unescape(p[2]);
 				if (p[0] == "i") values[key] = int.Parse(v, CultureInfo.InvariantCulture);
 				else if (p[0] == "f") values[key] = float.Parse(v, CultureInfo.InvariantCulture);
-				else values[key] = v;
 			}
 		}
 
@@ -34,7 +33,7 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in values)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
+				string type = kv.Value is int ? "i" : "f";
 				string v = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : kv.Value.ToString();
 				sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
@@ -73,22 +72,8 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
-			Save();
-		}
 	}
 }

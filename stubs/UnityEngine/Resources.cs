@@ -56,7 +56,7 @@ namespace UnityEngine
 	}
 
 	// Reads file:// URLs and plain paths; done by the next frame.
-	public class WWW : IDisposable
+	public class WWW
 	{
 		readonly string address;
 		readonly byte[] data;
@@ -81,21 +81,9 @@ namespace UnityEngine
 		public byte[] bytes { get { return data ?? new byte[0]; } }
 		public string text { get { return data == null ? "" : new TextAsset(data).text; } }
 
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				LoadImageIntoTexture(t);
-				return t;
-			}
-		}
-
 		public void LoadImageIntoTexture(Texture2D tex)
 		{
 			if (data != null) tex.LoadImage(data);
 		}
-
-		public void Dispose() {}
 	}
 }
