@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// A dropped block: it falls to its height in its cell, becomes a world block there and goes back
-// to the pool.
+// A dropped block: it falls to its height in its cell, or onto what the column holds when it lands,
+// becomes a world block there and goes back to the pool.
 public class CraneBlock : MonoBehaviour {
 	public Block block;
 	public int height;
@@ -29,6 +29,7 @@ public class CraneBlock : MonoBehaviour {
 		}
 		speed += 20f * Time.deltaTime;
 		Vector3 position = transform.position;
+		height = Mathf.Max(height, World.Instance.blockHeightForPosition(position));
 		position.y = Mathf.Max(position.y - speed * Time.deltaTime, height);
 		transform.position = position;
 		if (position.y > height) {

@@ -122,12 +122,18 @@ public class ControlTests {
 		// The dropped block animates in before it becomes a world block.
 		Assert.NotNull(GameObject.Find("BlockManAnimatedBlock(Clone)"));
 		Assert.False(W.hasBlockAtPosition(P(2, 0, -2), 1));
-		Harness.Run("wait 1.8", "up", "wait 2");
+		Harness.Run("wait 1.8");
 		Assert.True(W.hasBlockAtPosition(P(2, 0, -2), 1));
 		Assert.True(Played("blockBreak"));
 		Assert.True(man.transform.position.z >= 0);
+		// A lever push during the held walk turns it at the step's end, with one rotate sound.
+		AudioSource.played.Clear();
+		Harness.Run("down Lever(Clone) 1", Move(At("Lever") + new Vector2(100, 0)) + " 1", "wait 0.2", "up 1", "wait 1");
+		Assert.Equal(1, Facing(man).x, 3);
+		Assert.Single(AudioSource.played, n => n == "rotate");
+		Harness.Run("up", "wait 2");
 		Lever(false);
-		Assert.Equal(-1, Facing(man).x, 3);
+		Assert.Equal(1, Facing(man).z, 3);
 	}
 
 	[Fact]
@@ -217,8 +223,9 @@ public class ControlTests {
 		Character crane = Harness.Selected();
 		Harness.Run("tap CraneButton(Clone)", "wait 0.2");
 		Assert.False(W.hasBlockAtPosition(P(4, 0, -2), 1));
-		Harness.Run("wait 1.3", "tap CraneButton(Clone)", "wait 1.5");
-		Assert.Equal(2, W.blockHeightForPosition(P(4, 0, -2)));
+		// A second drop within the first one's fall lands on top of it.
+		Harness.Run("wait 1.3", "tap CraneButton(Clone)", "tap CraneButton(Clone)", "wait 1.5");
+		Assert.Equal(3, W.blockHeightForPosition(P(4, 0, -2)));
 		Lever(true);
 		Assert.Equal(1, crane.transform.forward.x, 3);
 		Roll(0, 20, 5);

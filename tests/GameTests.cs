@@ -59,8 +59,9 @@ public class GameTests {
 			highest = Mathf.Max(highest, jumpMan.transform.position.y);
 		}
 		Assert.True(highest > .5f);
+		// Its jump and walk carry it over the block at x -1.
 		Harness.Run("wait 3");
-		Assert.True(jumpMan.transform.position.x < -.5f);
+		Assert.True(jumpMan.transform.position.x < -2);
 		Harness.Run("wait 7");
 		Assert.Equal(jumpMan, Harness.Selected());
 		Assert.False(cameraController.clampYawAngle);
@@ -156,7 +157,7 @@ public class GameTests {
 		Harness.NewGame(false);
 		Harness.Run("wait 0.6");
 		Assert.True(Harness.Find<LevelStart>().GetWillPlayTutorial());
-		Assert.True(World.Instance.hasBlockAtPosition(new Vector3(2, 0, 0)));
+		Assert.True(World.Instance.hasBlockAtPosition(new Vector3(1, 0, 0)));
 		Assert.Equal(1, PlayerPrefs.GetInt("hasPlayedTutorial"));
 
 		// Counter 2: no tutorial, empty level; counter 3 (3 + 2 a multiple of 5): newLevel1's column of four.
@@ -165,7 +166,7 @@ public class GameTests {
 		Harness.Run("wait 0.6");
 		Assert.False(Harness.Find<LevelStart>().GetWillPlayTutorial());
 		Assert.Equal(2, PlayerPrefs.GetInt("newLevelsStarted"));
-		Assert.False(World.Instance.hasBlockAtPosition(new Vector3(2, 0, 0)));
+		Assert.False(World.Instance.hasBlockAtPosition(new Vector3(1, 0, 0)));
 		Harness.Restart(Harness.data);
 		Harness.NewGame(false);
 		Harness.Run("wait 0.6");

@@ -63,13 +63,14 @@ public static class Characters {
 		Animator animator = man.characterModel.AddComponent<Animator>();
 		animator.AddState("Idle", 1, true);
 		animator.AddState("Walk", .5f, true);
-		animator.AddTransition("Idle", "Walk", .1f, "Moving");
-		animator.AddTransition("Walk", "Idle", .1f, "!Moving");
+		// A turn taken at a step's end wins over the held walk.
 		foreach (string turn in new string[] { "TurnLeft", "TurnRight" }) {
 			animator.AddState(turn, .4f, false, turn == "TurnLeft" ? -90 : 90);
 			animator.AddTransition("Idle", turn, .1f, turn);
 			animator.AddTransition(turn, "Idle", .1f, "exitTime");
 		}
+		animator.AddTransition("Idle", "Walk", .1f, "Moving");
+		animator.AddTransition("Walk", "Idle", .1f, "!Moving");
 		for (int i = 1; i <= 3; i++) {
 			animator.AddState("Stomp" + i, .6f + .1f * i, false);
 			animator.AddTransition("Idle", "Stomp" + i, .1f, "StompMagnitude=" + i);
