@@ -96,6 +96,12 @@ public class GameTests {
 		float distance = Vector3.Distance(Camera.main.transform.position, target);
 		Harness.Run("down 400 400", "down 600 400 1", "move 300 400", "move 700 400 1", "up", "up 1");
 		Assert.InRange(Vector3.Distance(Camera.main.transform.position, target) / distance, .45f, .55f);
+
+		// With the colour wheel open, a press on a control only closes the wheel.
+		Vector3 position = paintMan.transform.position;
+		Harness.Run("tap ColorButton", "wait 0.5", "down Ball(Clone)", MoveFrom("Ball(Clone)", 0, 100), "wait 0.5", "up", "wait 1");
+		Assert.False(Harness.Named("ColorWheelAnchor").activeSelf);
+		Assert.Equal(position, paintMan.transform.position);
 	}
 
 	[Fact]
@@ -116,8 +122,14 @@ public class GameTests {
 			Select(set[0]);
 			Assert.Equal(set[0], Harness.Selected().name);
 			Assert.Equal(set.Skip(1), Controls());
+			// No two controls of a set overlap on the screen.
 			foreach (GameObject holder in Harness.Find<ToolController>().toolHolders) {
 				Assert.Equal(1024 / 4000f, holder.transform.localScale.x, 4);
+				Bounds a = holder.collider.bounds;
+				foreach (GameObject other in Harness.Find<ToolController>().toolHolders) {
+					Bounds b = other.collider.bounds;
+					Assert.True(holder == other || a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y, holder.name + " overlaps " + other.name);
+				}
 			}
 		}
 		Assert.True(first == null);

@@ -29,7 +29,8 @@ public static class HudPrefabs {
 		return model;
 	}
 
-	static readonly Vector3 ButtonSize = new Vector3(2, 2, 1);
+	// Small enough that a button stays off the control beside it where ToolController places them.
+	static readonly Vector3 ButtonSize = new Vector3(1.2f, 1.2f, 1);
 
 	static GameObject Button(string name) {
 		HUDButton control = Control<HUDButton>(name, ButtonSize);

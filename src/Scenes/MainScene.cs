@@ -41,6 +41,11 @@ public static class MainScene {
 		tools.bottomLeftPanel = SceneKit.Obj("BottomLeftPanel", hud.transform, new Vector3(-edge, -.75f, 5));
 		tools.bottomRightPanel = SceneKit.Obj("BottomRightPanel", hud.transform, new Vector3(edge, -.75f, 5));
 
+		// Touches reach TouchController before the UI camera acts on them.
+		GameObject touchObject = SceneKit.Obj("TouchController", null, Vector3.zero);
+		touchObject.AddComponent<FingerGestures>();
+		TouchController touch = touchObject.AddComponent<TouchController>();
+
 		// The UI (layer 13, 1 unit a pixel), far behind the world.
 		Camera ui = SceneKit.Cam("UICamera", 8192, 2, 384);
 		ui.gameObject.layer = 13;
@@ -53,9 +58,6 @@ public static class MainScene {
 		pool.objectPrefabs = new GameObject[] { (GameObject)Resources.Load("ShatteredBlock"), (GameObject)Resources.Load("CraneBlock"), (GameObject)Resources.Load("Photo") };
 		pool.amountToBuffer = new int[] { 6, 3, 1 };
 
-		GameObject touchObject = SceneKit.Obj("TouchController", null, Vector3.zero);
-		touchObject.AddComponent<FingerGestures>();
-		TouchController touch = touchObject.AddComponent<TouchController>();
 		touch.cameraHolder = touch.cameraControllerHolder = main.gameObject;
 		touch.toolControllerHolder = hud.gameObject;
 		touch.characters = characters;
