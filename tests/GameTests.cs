@@ -1,3 +1,4 @@
+using System.Collections;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -123,10 +124,11 @@ public class GameTests {
 			Assert.Equal(set[0], Harness.Selected().name);
 			Assert.Equal(set.Skip(1), Controls());
 			// No two controls of a set overlap on the screen.
-			foreach (GameObject holder in Harness.Find<ToolController>().toolHolders) {
+			ArrayList holders = Harness.Find<ToolController>().toolHolders;
+			foreach (GameObject holder in holders) {
 				Assert.Equal(1024 / 4000f, holder.transform.localScale.x, 4);
 				Bounds a = holder.collider.bounds;
-				foreach (GameObject other in Harness.Find<ToolController>().toolHolders) {
+				foreach (GameObject other in holders) {
 					Bounds b = other.collider.bounds;
 					Assert.True(holder == other || a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y, holder.name + " overlaps " + other.name);
 				}
