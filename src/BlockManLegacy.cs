@@ -43,10 +43,8 @@ public class BlockManLegacy : Character
 	{
 		this.shouldDropBlocks = active;
 
-		// Stopping by name works only for coroutines started by name; this one is started from an
-		// IEnumerator.
 		StopCoroutine("backPackBlockPosition");
-		StartCoroutine(backPackBlockPosition());
+		StartCoroutine("backPackBlockPosition");
 
 		if (characterModel.animation.IsPlaying("Idle"))
 		{
@@ -126,7 +124,7 @@ public class BlockManLegacy : Character
         position.z = .32f;
 		blockInBackpack.transform.localPosition = position;
 		StopCoroutine("backPackBlockPosition");
-		StartCoroutine(backPackBlockPosition());
+		StartCoroutine("backPackBlockPosition");
 	}
 	
 	private void GoToPosition(Vector3 candidateTarget)

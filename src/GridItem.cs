@@ -87,6 +87,7 @@ public class GridItem : MonoBehaviour {
 				
 				ut.material.mainTexture = tw;
 				ut.transform.localScale = new Vector3(256, 256, 1);
+				www.Dispose();
 				www = null;
 			}
 			

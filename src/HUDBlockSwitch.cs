@@ -30,6 +30,7 @@ public class HUDBlockSwitch: HUDModuleBase
 		{
 			switchRotate.transform.localRotation = Quaternion.Euler(180f, 0f, 0f);
 		}
+		targetRotation = switchRotate.transform.localRotation;
 	}
 
 	public override bool acceptTouch(Vector2 fingerPos)

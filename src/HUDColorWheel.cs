@@ -36,7 +36,7 @@ public class HUDColorWheel : HUDModuleBase
 	public override void FingerMove(int fingerIndex, Vector2 fingerPos)
 	{
 		float angle = angleForFingerPosition(fingerPos);
-		float amount = angle - lastAngle;
+		float amount = Mathf.DeltaAngle(lastAngle, angle);
 		float z = transform.rotation.eulerAngles.z;
 		z += amount;
 		transform.rotation = Quaternion.Euler(Vector3.forward * z);
@@ -87,9 +87,9 @@ public class HUDColorWheel : HUDModuleBase
 
 	void Update() 
 	{
-		UpdateColor();
-
 		if(targetCharacter == null) { return; }
+
+		UpdateColor();
 		
 		float z = transform.rotation.eulerAngles.z;
 		
@@ -121,8 +121,10 @@ public class HUDColorWheel : HUDModuleBase
 			spinSpeed *= 0.95f;
 		}
 		
-		// Below 0.35 the spin stops and the wheel turns toward target at 50 degrees per second.
+		// Below 0.35 the spin stops and the wheel turns toward the middle of the current colour's
+		// span at 50 degrees per second.
 		if(Mathf.Abs(spinSpeed) < 0.35f) {
+			target = Quaternion.Euler(0, 0, (World.Instance.currentColor + 0.5f) * (360 / World.Instance.numberOfColors()) + 90);
 			transform.rotation = Quaternion.RotateTowards(transform.rotation, target, Time.smoothDeltaTime * 50);
 			spinSpeed = 0f;
 		} else {

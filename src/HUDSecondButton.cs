@@ -42,7 +42,7 @@ public class HUDSecondButton : HUDModuleBase
 	{
 		if(targetCharacter != null)
 		{
-			targetCharacter.ButtonPressed(false);
+			targetCharacter.SecondButtonPressed(false, false);
 		}
 	}
 }

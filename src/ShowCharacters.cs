@@ -47,10 +47,8 @@ public class ShowCharacters : MonoBehaviour {
 				goingUp = true;
 			}
 		
-			// The string overload stops only coroutines started by name, and animate() is started
-			// by reference, so an earlier run can keep going.
 			StopCoroutine("animate");
-			StartCoroutine(animate());
+			StartCoroutine("animate");
 		}
 	}
 	
@@ -58,7 +56,7 @@ public class ShowCharacters : MonoBehaviour {
 		goingUp = false;
 		
 		StopCoroutine("animate");
-		StartCoroutine(animate());
+		StartCoroutine("animate");
 	}
 	
 	IEnumerator animate() {

@@ -276,4 +276,28 @@ public class ControlTests {
 		Stretch(steps);
 		Assert.Equal(height, Harness.Selected().height, 2);
 	}
+
+	// The placed colour wheel control: a drag across its left side turns it by the small step, and at rest it
+	// snaps to the middle of its colour's span.
+	[Fact]
+	public void ColorWheelControlTurnsAcrossItsLeftSideAndSnapsToItsColour() {
+		StartLevel(null);
+		Camera hud = GameObject.Find("HUDCamera").camera;
+		HUDColorWheel wheel = new GameObject("Wheel").AddComponent<HUDColorWheel>();
+		wheel.transform.position = hud.ScreenToWorldPoint(new Vector3(512, 384, 5));
+		wheel.activeCamera = hud;
+		wheel.targetCharacter = Harness.Selected();
+		Harness.Run("wait 0.1");
+		float[] degrees = { 179, 179.5f, 180.5f, 181 };
+		for (int i = 0; i < degrees.Length; i++) {
+			Vector2 p = new Vector2(512 + 100 * Mathf.Cos(degrees[i] * Mathf.Deg2Rad), 384 + 100 * Mathf.Sin(degrees[i] * Mathf.Deg2Rad));
+			if (i == 0) wheel.FingerDown(0, p); else wheel.FingerMove(0, p);
+		}
+		wheel.FingerUp(0, Vector2.zero, 1);
+		Harness.Run("wait 0.02");
+		int color = W.currentColor;
+		Harness.Run("wait 2");
+		Assert.Equal(color, W.currentColor);
+		Assert.Equal(90 + (color + .5f) * (360 / W.numberOfColors()), wheel.transform.rotation.eulerAngles.z, 1);
+	}
 }

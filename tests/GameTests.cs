@@ -111,6 +111,7 @@ public class GameTests {
 		Harness.NewGame(true);
 		Harness.Run("wait 4");
 		GameObject first = (GameObject)Harness.Find<ToolController>().toolHolders[0];
+		Transform switchModel = first.GetComponent<HUDBlockSwitch>().switchRotate.transform;
 		string[][] sets = {
 			new[] { "BlockCharacter2", "ToggleButton", "BlockWalkButton", "Lever" },
 			new[] { "PaintMan", "PaintButton", "Ball" },
@@ -135,6 +136,8 @@ public class GameTests {
 			}
 		}
 		Assert.True(first == null);
+		// The switch that died untouched kept its start pose (on).
+		Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, switchModel.localRotation), 1);
 	}
 
 	[Fact]

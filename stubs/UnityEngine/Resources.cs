@@ -55,11 +55,11 @@ namespace UnityEngine
 		public string text { get { using (StreamReader r = new StreamReader(new MemoryStream(data))) return r.ReadToEnd(); } }
 	}
 
-	// Reads file:// URLs and plain paths; done by the next frame.
-	public class WWW
+	// Reads file:// URLs and plain paths; done by the next frame. Dispose lets go of what it read.
+	public class WWW : IDisposable
 	{
 		readonly string address;
-		readonly byte[] data;
+		byte[] data;
 		readonly string err;
 		readonly int frame;
 
@@ -85,5 +85,7 @@ namespace UnityEngine
 		{
 			if (data != null) tex.LoadImage(data);
 		}
+
+		public void Dispose() { data = null; }
 	}
 }
