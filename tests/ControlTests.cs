@@ -288,10 +288,10 @@ public class ControlTests {
 		wheel.activeCamera = hud;
 		wheel.targetCharacter = Harness.Selected();
 		Harness.Run("wait 0.1");
-		float[] degrees = { 179, 179.5f, 180.5f, 181 };
-		for (int i = 0; i < degrees.Length; i++) {
-			Vector2 p = new Vector2(512 + 100 * Mathf.Cos(degrees[i] * Mathf.Deg2Rad), 384 + 100 * Mathf.Sin(degrees[i] * Mathf.Deg2Rad));
-			if (i == 0) wheel.FingerDown(0, p); else wheel.FingerMove(0, p);
+		System.Func<float, Vector2> around = d => new Vector2(512 + 100 * Mathf.Cos(d * Mathf.Deg2Rad), 384 + 100 * Mathf.Sin(d * Mathf.Deg2Rad));
+		wheel.FingerDown(0, around(179));
+		foreach (float degrees in new[] { 179.5f, 180.5f, 181 }) {
+			wheel.FingerMove(0, around(degrees));
 		}
 		wheel.FingerUp(0, Vector2.zero, 1);
 		Harness.Run("wait 0.02");
