@@ -111,10 +111,10 @@ public class BackButton : MonoBehaviour {
     }
 
     private void ReportSavedWorldsAndExit() {
-        StartCoroutine(loadMainScene());
+        StartCoroutine(loadMenuScene());
     }
 
-    private IEnumerator loadMainScene() {
+    private IEnumerator loadMenuScene() {
         yield return new WaitForSeconds(0.1f);
         Application.LoadLevel("MenuScene");
     }

@@ -50,9 +50,9 @@ public class BallCharacter : Character
         splatter.emissionRate = 0;
         audio.Stop();
     }
-    public override void didDeactivacteCharacter()
+    public override void didDeactivateCharacter()
     {
-        base.didDeactivacteCharacter();
+        base.didDeactivateCharacter();
 
         StartCoroutine(slowDown());
     }

@@ -67,11 +67,11 @@ public class BlockExplosion : MonoBehaviour {
             photoButton.DisableTemporarily();
         }
         if (GameObject.Find("QuitButton")) {
-            BackButton photoButton = GameObject.Find("QuitButton").GetComponent<BackButton>();
-            if (photoButton.didClickBack) {
+            BackButton backButton = GameObject.Find("QuitButton").GetComponent<BackButton>();
+            if (backButton.didClickBack) {
                 return;
             }
-            photoButton.DisableTemporarily();
+            backButton.DisableTemporarily();
         }
 
 

@@ -93,7 +93,7 @@ public class Character : MonoBehaviour
 		isActive = false;
 	}
 
-	public virtual void didDeactivacteCharacter()
+	public virtual void didDeactivateCharacter()
 	{
 	}
 

@@ -57,7 +57,7 @@ public class ToolController : TouchReceiver
 				this.UpdateTools();
 				if (x != null)
 				{
-					x.didDeactivacteCharacter();
+					x.didDeactivateCharacter();
 				}
 			}
 			// Listeners are notified on every assignment, including one that sets the same
