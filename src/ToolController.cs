@@ -46,7 +46,7 @@ public class ToolController : TouchReceiver
 			// deactivate only after the new tools exist.
 			if (this._activeCharacter != value)
 			{
-				Character x = this._activeCharacter;
+				Character previousCharacter = this._activeCharacter;
 				if (this._activeCharacter != null)
 				{
 					this._activeCharacter.willDeactivateCharacter();
@@ -55,9 +55,9 @@ public class ToolController : TouchReceiver
 				this._activeCharacter.willBecomeActive();
 				this._activeCharacter.isIdling = false;
 				this.UpdateTools();
-				if (x != null)
+				if (previousCharacter != null)
 				{
-					x.didDeactivateCharacter();
+					previousCharacter.didDeactivateCharacter();
 				}
 			}
 			// Listeners are notified on every assignment, including one that sets the same
@@ -77,11 +77,11 @@ public class ToolController : TouchReceiver
 		// Finger routes are dropped together with the old tools. A finger still held on an old
 		// tool gets no further moves or lift from this controller.
 		this.receivers.Clear();
-		foreach (GameObject gameObject in this.toolHolders)
+		foreach (GameObject toolHolder in this.toolHolders)
 		{
 			// Uses SendMessage, so every holder needs a receiver for this message or Unity logs an
 			// error.
-			gameObject.SendMessage("HideAndDie");
+			toolHolder.SendMessage("HideAndDie");
 		}
 		this.toolHolders.Clear();
 		this.tools.Clear();
@@ -115,119 +115,117 @@ public class ToolController : TouchReceiver
 		{
 			this.CraneButtons();
 		}
-		float num = 0.15f;
-		float num2 = 0.5f;
 		// Scale and spacing follow screen width. For example, at 2048 pixels wide the tools are
 		// scaled by 0.512 and their positions are pushed out by about 1.71.
-		num = (float)Screen.width / 4000f;
-		num2 = (float)Screen.width / 1200f;
+		float scale = Screen.width / 4000f;
+		float spacing = Screen.width / 1200f;
 		// This runs after the builders, so the positions they set are the ones multiplied. Any
 		// scale they set is replaced.
-		foreach (GameObject gameObject2 in this.toolHolders)
+		foreach (GameObject toolHolder in this.toolHolders)
 		{
-			HUDModuleBase component = gameObject2.GetComponent<HUDModuleBase>();
-			if (component != null)
+			HUDModuleBase tool = toolHolder.GetComponent<HUDModuleBase>();
+			if (tool != null)
 			{
 				// Only holders that have a HUDModuleBase can receive touches. Their order in
 				// toolHolders decides which tool is asked first.
-				this.tools.Add(component);
-				component.targetCharacter = this.activeCharacter;
-				component.activeCamera = this.activeCamera;
+				this.tools.Add(tool);
+				tool.targetCharacter = this.activeCharacter;
+				tool.activeCamera = this.activeCamera;
 			}
-			gameObject2.transform.localScale = Vector3.one * num;
-			gameObject2.transform.localPosition *= num2;
+			toolHolder.transform.localScale = Vector3.one * scale;
+			toolHolder.transform.localPosition *= spacing;
 		}
 	}
 
 	private void ScrollWheel()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Ball", typeof(GameObject))) as GameObject;
-		gameObject.transform.parent = this.bottomRightPanel.transform;
-		gameObject.transform.localPosition = new Vector3(-0.35f, 0.35f, 2f);
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/CubeButton", typeof(GameObject))) as GameObject;
-		gameObject2.transform.parent = this.rightPanel.transform;
-		gameObject2.transform.localPosition = Vector3.zero;
-		gameObject2.transform.localScale = Vector3.one * 0.3f;
-		GameObject gameObject3 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/StretchWheel", typeof(GameObject))) as GameObject;
-		gameObject3.transform.parent = this.bottomLeftPanel.transform;
-		gameObject3.transform.localPosition = new Vector3(0f, 0.65f, 0f);
-		this.toolHolders.Add(gameObject);
-		this.toolHolders.Add(gameObject2);
-		this.toolHolders.Add(gameObject3);
+		GameObject ball = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Ball", typeof(GameObject))) as GameObject;
+		ball.transform.parent = this.bottomRightPanel.transform;
+		ball.transform.localPosition = new Vector3(-0.35f, 0.35f, 2f);
+		GameObject cubeButton = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/CubeButton", typeof(GameObject))) as GameObject;
+		cubeButton.transform.parent = this.rightPanel.transform;
+		cubeButton.transform.localPosition = Vector3.zero;
+		cubeButton.transform.localScale = Vector3.one * 0.3f;
+		GameObject stretchWheel = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/StretchWheel", typeof(GameObject))) as GameObject;
+		stretchWheel.transform.parent = this.bottomLeftPanel.transform;
+		stretchWheel.transform.localPosition = new Vector3(0f, 0.65f, 0f);
+		this.toolHolders.Add(ball);
+		this.toolHolders.Add(cubeButton);
+		this.toolHolders.Add(stretchWheel);
 	}
 
 	private void PaintButtons()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Ball", typeof(GameObject))) as GameObject;
-		gameObject.transform.parent = this.bottomRightPanel.transform;
-		gameObject.transform.localPosition = new Vector3(-0.35f, 0.35f, 2f);
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/PaintButton", typeof(GameObject))) as GameObject;
-		gameObject2.transform.parent = this.bottomLeftPanel.transform;
-		gameObject2.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+		GameObject ball = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Ball", typeof(GameObject))) as GameObject;
+		ball.transform.parent = this.bottomRightPanel.transform;
+		ball.transform.localPosition = new Vector3(-0.35f, 0.35f, 2f);
+		GameObject paintButton = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/PaintButton", typeof(GameObject))) as GameObject;
+		paintButton.transform.parent = this.bottomLeftPanel.transform;
+		paintButton.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 		// The paint button is added before the ball, so it gets the first chance at a touch.
-		this.toolHolders.Add(gameObject2);
-		this.toolHolders.Add(gameObject);
+		this.toolHolders.Add(paintButton);
+		this.toolHolders.Add(ball);
 	}
 
 	private void BlockButtons()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/ToggleButton", typeof(GameObject))) as GameObject;
-		gameObject.transform.parent = this.rightPanel.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/BlockWalkButton", typeof(GameObject))) as GameObject;
-		gameObject2.transform.parent = this.bottomRightPanel.transform;
-		gameObject2.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-		GameObject gameObject3 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Lever", typeof(GameObject))) as GameObject;
-		gameObject3.transform.parent = this.bottomLeftPanel.transform;
-		gameObject3.transform.localPosition = new Vector3(0.6f, -0.1f, 0f);
-		this.toolHolders.Add(gameObject);
-		this.toolHolders.Add(gameObject2);
-		this.toolHolders.Add(gameObject3);
+		GameObject toggleButton = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/ToggleButton", typeof(GameObject))) as GameObject;
+		toggleButton.transform.parent = this.rightPanel.transform;
+		toggleButton.transform.localPosition = Vector3.zero;
+		GameObject walkButton = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/BlockWalkButton", typeof(GameObject))) as GameObject;
+		walkButton.transform.parent = this.bottomRightPanel.transform;
+		walkButton.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+		GameObject lever = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Lever", typeof(GameObject))) as GameObject;
+		lever.transform.parent = this.bottomLeftPanel.transform;
+		lever.transform.localPosition = new Vector3(0.6f, -0.1f, 0f);
+		this.toolHolders.Add(toggleButton);
+		this.toolHolders.Add(walkButton);
+		this.toolHolders.Add(lever);
 	}
 
 	private void BlockButtons2()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/WalkButton", typeof(GameObject))) as GameObject;
-		gameObject.transform.parent = this.bottomRightPanel.transform;
-		gameObject.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/JumpButton", typeof(GameObject))) as GameObject;
-		gameObject2.transform.parent = this.rightPanel.transform;
-		gameObject2.transform.localPosition = Vector3.zero;
-		GameObject gameObject3 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Lever", typeof(GameObject))) as GameObject;
-		gameObject3.transform.parent = this.bottomLeftPanel.transform;
-		gameObject3.transform.localPosition = new Vector3(0.6f, -0.1f, 0f);
-		this.toolHolders.Add(gameObject);
-		this.toolHolders.Add(gameObject2);
-		this.toolHolders.Add(gameObject3);
+		GameObject walkButton = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/WalkButton", typeof(GameObject))) as GameObject;
+		walkButton.transform.parent = this.bottomRightPanel.transform;
+		walkButton.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+		GameObject jumpButton = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/JumpButton", typeof(GameObject))) as GameObject;
+		jumpButton.transform.parent = this.rightPanel.transform;
+		jumpButton.transform.localPosition = Vector3.zero;
+		GameObject lever = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Lever", typeof(GameObject))) as GameObject;
+		lever.transform.parent = this.bottomLeftPanel.transform;
+		lever.transform.localPosition = new Vector3(0.6f, -0.1f, 0f);
+		this.toolHolders.Add(walkButton);
+		this.toolHolders.Add(jumpButton);
+		this.toolHolders.Add(lever);
 	}
 
 	private void CraneButtons()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Ball", typeof(GameObject))) as GameObject;
-		gameObject.transform.parent = this.bottomRightPanel.transform;
-		gameObject.transform.localPosition = new Vector3(-0.35f, 0.35f, 2f);
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/CraneButton", typeof(GameObject))) as GameObject;
-		gameObject2.transform.parent = this.rightPanel.transform;
-		gameObject2.transform.localPosition = Vector3.zero;
-		GameObject gameObject3 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Lever", typeof(GameObject))) as GameObject;
-		gameObject3.transform.parent = this.bottomLeftPanel.transform;
-		gameObject3.transform.localPosition = new Vector3(0.6f, -0.1f, 0f);
-		this.toolHolders.Add(gameObject);
-		this.toolHolders.Add(gameObject2);
-		this.toolHolders.Add(gameObject3);
+		GameObject ball = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Ball", typeof(GameObject))) as GameObject;
+		ball.transform.parent = this.bottomRightPanel.transform;
+		ball.transform.localPosition = new Vector3(-0.35f, 0.35f, 2f);
+		GameObject craneButton = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/CraneButton", typeof(GameObject))) as GameObject;
+		craneButton.transform.parent = this.rightPanel.transform;
+		craneButton.transform.localPosition = Vector3.zero;
+		GameObject lever = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Lever", typeof(GameObject))) as GameObject;
+		lever.transform.parent = this.bottomLeftPanel.transform;
+		lever.transform.localPosition = new Vector3(0.6f, -0.1f, 0f);
+		this.toolHolders.Add(ball);
+		this.toolHolders.Add(craneButton);
+		this.toolHolders.Add(lever);
 	}
 
 	private void BigBall()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Ball", typeof(GameObject))) as GameObject;
-		gameObject.transform.parent = this.bottomRightPanel.transform;
-		gameObject.transform.localPosition = new Vector3(-0.35f, 0.35f, 2f);
-		gameObject.transform.localScale = Vector3.one * 0.3f;
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/PaintBallToggleButton", typeof(GameObject))) as GameObject;
-		gameObject2.transform.parent = this.bottomLeftPanel.transform;
-		gameObject2.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-		this.toolHolders.Add(gameObject);
-		this.toolHolders.Add(gameObject2);
+		GameObject ball = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/Ball", typeof(GameObject))) as GameObject;
+		ball.transform.parent = this.bottomRightPanel.transform;
+		ball.transform.localPosition = new Vector3(-0.35f, 0.35f, 2f);
+		ball.transform.localScale = Vector3.one * 0.3f;
+		GameObject toggleButton = UnityEngine.Object.Instantiate(Resources.Load("HUD/controls/PaintBallToggleButton", typeof(GameObject))) as GameObject;
+		toggleButton.transform.parent = this.bottomLeftPanel.transform;
+		toggleButton.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+		this.toolHolders.Add(ball);
+		this.toolHolders.Add(toggleButton);
 	}
 
 	private void Joystick()
@@ -239,11 +237,11 @@ public class ToolController : TouchReceiver
 	/// </summary>
 	public override bool acceptTouch(int fingerIndex, Vector2 fingerPos)
 	{
-		foreach (HUDModuleBase hudmoduleBase in this.tools)
+		foreach (HUDModuleBase tool in this.tools)
 		{
-			if (hudmoduleBase.acceptTouch(fingerPos))
+			if (tool.acceptTouch(fingerPos))
 			{
-				this.receivers[fingerIndex] = hudmoduleBase;
+				this.receivers[fingerIndex] = tool;
 				return true;
 			}
 		}
@@ -282,9 +280,9 @@ public class ToolController : TouchReceiver
 	/// </summary>
 	public void DeactivateTools()
 	{
-		foreach (GameObject gameObject in this.toolHolders)
+		foreach (GameObject toolHolder in this.toolHolders)
 		{
-			gameObject.SetActive(false);
+			toolHolder.SetActive(false);
 		}
 	}
 
@@ -295,11 +293,11 @@ public class ToolController : TouchReceiver
 	public HUDModuleBase[] GetTools()
 	{
 		int count = this.toolHolders.Count;
-		HUDModuleBase[] array = new HUDModuleBase[count];
+		HUDModuleBase[] result = new HUDModuleBase[count];
 		for (int i = 0; i < count; i++)
 		{
-			array[i] = ((this.toolHolders[i] as GameObject).GetComponent<HUDModuleBase>() as HUDModuleBase);
+			result[i] = (this.toolHolders[i] as GameObject).GetComponent<HUDModuleBase>();
 		}
-		return array;
+		return result;
 	}
 }

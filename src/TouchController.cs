@@ -38,13 +38,12 @@ public class TouchController : MonoBehaviour
 		this.toolController = this.toolControllerHolder.GetComponent<ToolController>();
 		this.cameraController = this.cameraControllerHolder.GetComponent<CameraController>();
 		// Every character gets every character, itself included.
-		foreach (GameObject gameObject in this.characters)
+		foreach (GameObject characterObject in this.characters)
 		{
-			Character component = gameObject.GetComponent<Character>();
-			foreach (GameObject gameObject2 in this.characters)
+			foreach (GameObject otherObject in this.characters)
 			{
-				Character item = gameObject2.GetComponent<Character>();
-				if (!Character.allCharacters.Contains(item)) Character.allCharacters.Add(item);
+				Character other = otherObject.GetComponent<Character>();
+				if (!Character.allCharacters.Contains(other)) Character.allCharacters.Add(other);
 			}
 		}
 	}
@@ -114,10 +113,10 @@ public class TouchController : MonoBehaviour
 		}
 		else if (this.pickedCharacterCandidate != null)
 		{
-			GameObject gameObject = this.pickCharacter(fingerPos);
-			if (gameObject == this.pickedCharacterCandidate)
+			GameObject pickedCharacter = this.pickCharacter(fingerPos);
+			if (pickedCharacter == this.pickedCharacterCandidate)
 			{
-				this.SelectCharacter(gameObject, true);
+				this.SelectCharacter(pickedCharacter, true);
 				AudioManager.Play("select", false);
 			}
 		}
@@ -132,33 +131,32 @@ public class TouchController : MonoBehaviour
 
 	private GameObject pickCharacter(Vector2 fingerPos)
 	{
-		ArrayList arrayList = new ArrayList();
+		ArrayList hits = new ArrayList();
 		Ray ray = Camera.main.ScreenPointToRay(fingerPos);
-		foreach (GameObject gameObject in this.characters)
+		foreach (GameObject characterObject in this.characters)
 		{
-			Character component = gameObject.GetComponent<Character>();
-			Bounds bounds = component.bounds;
+			Character character = characterObject.GetComponent<Character>();
+			Bounds bounds = character.bounds;
 			// The box keeps the character's bounds size but is centred one unit above the
 			// character's pivot.
-			bounds.center = gameObject.transform.position + Vector3.up;
+			bounds.center = characterObject.transform.position + Vector3.up;
 			if (bounds.IntersectRay(ray))
 			{
-				arrayList.Add(gameObject);
+				hits.Add(characterObject);
 			}
 		}
 		GameObject result = null;
 		// Largest float value, so the first hit always becomes the best so far.
-		float num = 3.40282347E+38f;
-		foreach (object obj in arrayList)
+		float closestDistance = float.MaxValue;
+		foreach (GameObject hit in hits)
 		{
-			GameObject gameObject2 = (GameObject)obj;
 			// Overlapping hits resolve to the pivot nearest the camera. With no hit the result is
 			// null.
-			float num2 = Vector3.Distance(Camera.main.transform.position, gameObject2.transform.position);
-			if (num2 < num)
+			float distance = Vector3.Distance(Camera.main.transform.position, hit.transform.position);
+			if (distance < closestDistance)
 			{
-				num = num2;
-				result = gameObject2;
+				closestDistance = distance;
+				result = hit;
 			}
 		}
 		return result;
@@ -167,14 +165,14 @@ public class TouchController : MonoBehaviour
 	private void TryPickCharacter(Vector2 fingerPos)
 	{
 		Ray ray = Camera.main.ScreenPointToRay(fingerPos);
-		foreach (GameObject gameObject in this.characters)
+		foreach (GameObject characterObject in this.characters)
 		{
-			Character component = gameObject.GetComponent<Character>();
-			Bounds bounds = component.bounds;
-			bounds.center = gameObject.transform.position + Vector3.up;
+			Character character = characterObject.GetComponent<Character>();
+			Bounds bounds = character.bounds;
+			bounds.center = characterObject.transform.position + Vector3.up;
 			if (bounds.IntersectRay(ray))
 			{
-				this.selectCharacter(component, true);
+				this.selectCharacter(character, true);
 				return;
 			}
 		}
@@ -215,21 +213,20 @@ public class TouchController : MonoBehaviour
 		}
 	}
 
-	private void selectCharacter(Character cb, bool activateControllers = true)
+	private void selectCharacter(Character character, bool activateControllers = true)
 	{
 		if (activateControllers)
 		{
-			this.toolController.activeCharacter = cb;
+			this.toolController.activeCharacter = character;
 		}
-		MoveToTargetPosition component = this.cameraTarget.GetComponent<MoveToTargetPosition>();
+		MoveToTargetPosition cameraTargetMover = this.cameraTarget.GetComponent<MoveToTargetPosition>();
 		// The camera target must carry MoveToTargetPosition.
-		component.target = cb.followObject();
+		cameraTargetMover.target = character.followObject();
 	}
 
 	public void SelectCharacter(GameObject character, bool activateControllers = true)
 	{
-		Character component = character.GetComponent<Character>();
-		this.selectCharacter(component, activateControllers);
+		this.selectCharacter(character.GetComponent<Character>(), activateControllers);
 		// Colliders are disabled after the selection has been applied.
 		World.Instance.disableColliders();
 	}
