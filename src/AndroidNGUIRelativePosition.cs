@@ -12,11 +12,11 @@ public class AndroidNGUIRelativePosition : MonoBehaviour
 		// For example, height 800, ratio 0.25 and parent y scale 2 give y = 100.
 		if (RelativePositionMode.RelativeToHeight == this.positioningMode)
 		{
-			localPosition.y = (float)Screen.height * this.positioningRatio / base.transform.parent.localScale.y;
+			localPosition.y = Screen.height * this.positioningRatio / base.transform.parent.localScale.y;
 		}
 		else if (RelativePositionMode.RelativeToWidth == this.positioningMode)
 		{
-			localPosition.x = (float)Screen.width * this.positioningRatio / base.transform.parent.localScale.x;
+			localPosition.x = Screen.width * this.positioningRatio / base.transform.parent.localScale.x;
 		}
 		// Both axes are rounded to whole units every frame, including the axis not being
 		// positioned.

@@ -11,11 +11,10 @@ public class AndroidNGUIStretch : MonoBehaviour
 	{
 		// The scale is relativeSize squared times screen height. For example, 0.5 at 800 gives
 		// 200. Z keeps its scale.
-		float num = (float)Screen.height;
-		float num2 = this.relativeSize * num;
+		float size = this.relativeSize * Screen.height;
 		Vector3 localScale = base.transform.localScale;
-		localScale.x = this.relativeSize * num2;
-		localScale.y = this.relativeSize * num2;
+		localScale.x = this.relativeSize * size;
+		localScale.y = this.relativeSize * size;
 		base.transform.localScale = localScale;
 	}
 }

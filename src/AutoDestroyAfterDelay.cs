@@ -16,6 +16,5 @@ public class AutoDestroyAfterDelay : MonoBehaviour
 	{
 		yield return new WaitForSeconds(this.delay);
 		UnityEngine.Object.Destroy(base.gameObject);
-		yield break;
 	}
 }

@@ -2,12 +2,12 @@ public class FPSHelper
 {
 	public static void SetTargetFPS()
 	{
-		int num = 60;
+		int frameRate = 60;
 		if (DeviceHelper.IsOldDevice())
 		{
 			// IsOldDevice always returns false, so the target is always 60.
-			num = 30;
+			frameRate = 30;
 		}
-		UnityEngine.Application.targetFrameRate = num;
+		UnityEngine.Application.targetFrameRate = frameRate;
 	}
 }

@@ -56,8 +56,6 @@ public class HUDModuleBase : TouchReceiver
 		}
 
 		isDisabled = false;
-		
-		isDisabled = false;
 		isShowing = true;
 		
 		if(animationNode != null)

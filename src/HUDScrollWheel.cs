@@ -86,8 +86,7 @@ public class HUDScrollWheel : HUDModuleBase
 			speed = 0;
 		}
 	
-		float y = height + dy;
-		height = y;
+		height += dy;
 		
 		updateRotation();
 	}
