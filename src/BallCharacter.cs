@@ -9,7 +9,7 @@ public class BallCharacter : Character
 {
     private bool isPainting = true;
     private Vector2 moveSpeed;
-	private Vector3 m;
+	private Vector3 displacement;
 
     private Vector3 lastPosition = Vector3.zero;
     private Vector3 movement;
@@ -142,7 +142,7 @@ public class BallCharacter : Character
         characterController.Move(move);
 		// Actual displacement after collisions; FixedUpdate uses it to load colliders ahead of the
 		// ball.
-		m = transform.position-currentLocation;
+		displacement = transform.position-currentLocation;
         RotateBall();
 
 
@@ -267,7 +267,7 @@ public class BallCharacter : Character
     void FixedUpdate()
     {
         if (!isActive) { return; }
-        World.Instance.UpdateCollidersForPosition(transform.position + m);
+        World.Instance.UpdateCollidersForPosition(transform.position + displacement);
     }
 
     /// <summary>

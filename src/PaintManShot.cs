@@ -7,10 +7,10 @@ public class PaintManShot : MonoBehaviour {
     private Vector3[] points = new Vector3[3];
 
     /// <summary>
-    /// Despite the name, this is three-point Lagrange interpolation through knots 0, 0.5 and 1, so
-    /// the path passes exactly through the source, the raised midpoint and the target.
+    /// Three-point Lagrange interpolation through knots 0, 0.5 and 1, so the path passes exactly
+    /// through the source, the raised midpoint and the target.
     /// </summary>
-    public static Vector3 CatmullRomStep(float t, Vector3[] pts) {
+    public static Vector3 LagrangeStep(float t, Vector3[] pts) {
         float[] knots = new float[3] { 0f, 0.5f, 1f };
         float[] weights = new float[4] { 0f, 0f, 0f, 0f };
         for (int n = 0; n < 3; n++) {
@@ -24,11 +24,11 @@ public class PaintManShot : MonoBehaviour {
             weights[n] = weight;
         }
 
-        Vector3 Pt = new Vector2(0f, 0f);
+        Vector3 point = Vector3.zero;
         for (int n = 0; n < 3; n++) {
-            Pt += pts[n] * weights[n];
+            point += pts[n] * weights[n];
         }
-        return Pt;
+        return point;
 
     }
 
@@ -53,7 +53,7 @@ public class PaintManShot : MonoBehaviour {
         // the last position set can fall short of the target.
         while (t < 1f) {
             yield return new WaitForEndOfFrame();
-            transform.position = CatmullRomStep(t, points);
+            transform.position = LagrangeStep(t, points);
             t += Time.smoothDeltaTime * 1.4f;
         }
 
