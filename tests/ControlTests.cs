@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs G5-G11: each character driven through its HUD controls from a new (empty) level, then the rules
+// Each character driven through its HUD controls from a new (empty) level, then the rules
 // they rest on: the play area, the overlap check, stomp heights and the height wheel's snapping.
 public class ControlTests {
 	static Vector3 P(float x, float y, float z) { return new Vector3(x, y, z); }

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// MainScene's game part (issue 4): level start, tutorial, touch and camera, control sets, sound; then the
+// MainScene's game part: level start, tutorial, touch and camera, control sets, sound; then the
 // rules they rest on.
 public class GameTests {
 	static string[] Controls() {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// MainScene's menus (issue 5): colour wheel, character menu, photo, save and leave; then their rules.
+// MainScene's menus: colour wheel, character menu, photo, save and leave; then their rules.
 public class MainMenuTests {
 	// A new game (tutorial already played) from the menu, its menus shown.
 	static void NewGame() {

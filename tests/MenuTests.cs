@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The menu scene (issue 6): start, play and back, the level grid; then the grid's rules.
+// The menu scene: start, play and back, the level grid; then the grid's rules.
 public class MenuTests {
 	// Slot k of the grid's page on a 1024 x 768 screen: 3 columns and 2 rows, 300 px apart.
 	static string Slot(int k) {
@@ -91,7 +91,7 @@ public class MenuTests {
 		Assert.Equal("MainScene", Engine.sceneName);
 	}
 
-	// M1: a return from a level
+	// A return from a level
 
 	[Fact]
 	public void ReturnFromLevelLandsAtLevelSelectOnTheKeptPage() {
@@ -109,7 +109,7 @@ public class MenuTests {
 		Assert.False(Engine.quitRequested);
 	}
 
-	// M2: the parental lock
+	// The parental lock
 
 	[Fact]
 	public void PlayIsIgnoredWhileTheParentalLockShows() {
@@ -125,7 +125,7 @@ public class MenuTests {
 		Assert.False(Harness.Named("LevelGrid").activeSelf);
 	}
 
-	// M3: the grid's rules
+	// The grid's rules
 
 	[Fact]
 	public void GridShowsNewSlotThenNewestFirstInPagesOfSix() {

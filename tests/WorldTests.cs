@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The block store's rules (issue 3), saving and loading worlds and levels, and the object pool.
+// The block store's rules, saving and loading worlds and levels, and the object pool.
 public class WorldTests {
 	static Vector3 P(float x, float y, float z) { return new Vector3(x, y, z); }
 
