@@ -82,10 +82,10 @@ public class GridItem : MonoBehaviour {
 				WWW www = new WWW(imagePath);
 				yield return www;
 				// 4 by 4 is a placeholder size; LoadImageIntoTexture resizes it to the image.
-				Texture2D tw = new Texture2D(4, 4, TextureFormat.RGB24, false);
-				www.LoadImageIntoTexture(tw);
+				Texture2D texture = new Texture2D(4, 4, TextureFormat.RGB24, false);
+				www.LoadImageIntoTexture(texture);
 				
-				ut.material.mainTexture = tw;
+				ut.material.mainTexture = texture;
 				ut.transform.localScale = new Vector3(256, 256, 1);
 				www.Dispose();
 				www = null;
